@@ -1,0 +1,259 @@
+using System.Collections.Generic;
+using UnityEngine;
+using System;
+
+/// <summary>
+/// Steers one rival snake: picks a target lane for each blocked row ahead and turns toward it.
+/// </summary>
+public class OS_AIController
+{
+    private OS_Snake controllRole;
+    public RobotType robotType;
+    private Vector3 direction;
+    private List<Vector3> targetPointList
+    {
+        get
+        {
+            if (_targetPointList == null)
+            {
+                _targetPointList = new List<Vector3>();
+            }
+            return _targetPointList;
+        }
+
+        set
+        {
+            _targetPointList = value;
+        }
+    }
+    private List<Vector3> _targetPointList;
+    private float maxSpace = 40;
+    private float minSpace = 20;
+    private bool canRun
+    {
+        get
+        {
+            if (controllRole != null)
+            {
+                return !controllRole.snakeState.Equals(SnakeState.Die);
+            }
+            else return false;
+        }
+    }
+    private bool isGetNewMap
+    {
+        get
+        {
+            // A new map is needed when there is none yet or the head has left the map's z range,
+            // min - 1 to min + 15.
+            return currentMap == null || controllRole.headPoint.z > mapMaxZ || controllRole.headPoint.z < mapMinZ;
+        }
+    }
+    private OS_Map _currentMap;
+    private OS_Map currentMap
+    {
+        get
+        {
+            return _currentMap;
+        }
+
+        set
+        {
+            _currentMap = value;
+            if (_currentMap != null)
+            {
+                mapMaxZ = (int)_currentMap.transform.position.z + 15;
+                mapMinZ = (int)_currentMap.transform.position.z - 1;
+            }
+        }
+    }
+    private int mapMaxZ;
+    private int mapMinZ;
+    private bool isPassAway
+    {
+        get
+        {
+            // The rival is dropped when its tail is more than 40 ahead of the player's head or
+            // more than 20 behind the player's tail.
+            return controllRole.tailPoint.z - BaseManage<OS_MainSnake>.Manage.headPoint.z > maxSpace ||
+                BaseManage<OS_MainSnake>.Manage.tailPoint.z - controllRole.tailPoint.z > minSpace;
+        }
+    }
+
+    public void init(OS_Snake snake, RobotType robotType, float fSpeed)
+    {
+        controllRole = snake;
+        this.robotType = robotType;
+        currentMap = null;
+        targetPointList.Clear();
+        direction.z = fSpeed;
+    }
+
+    private void getNewMap()
+    {
+        if (isGetNewMap)
+        {
+            OS_Map tempMap = SingleClass<OS_MapManager>.Manage.getRobotWhereTheMap((int)controllRole.headPoint.z);
+            currentMap = tempMap;
+        }
+    }
+    private List<Vector3> getPathList_Normal()
+    {
+        List<Vector3> tempAry = new List<Vector3>();
+        // Only rows that hold something other than food add a point; for each of the five lanes,
+        // -2..2, an empty lane scores 5000 minus its distance from the last point, a filled lane
+        // scores its object's score.
+        for (int tempZ = mapMinZ; tempZ < mapMaxZ; tempZ++)
+        {
+            Vector3 tempV = new Vector3(controllRole.headPoint.x, 0, 0);
+            List<OS_MapObj> mapObjAry = currentMap.mapObjList.FindAll(a => a.transform.position.z.Equals(tempZ) && !a.objType.Equals(MapObjType.Food));
+            if (mapObjAry.Count > 0)
+            {
+                float temp1 = 0;
+                for (int tempX = -2; tempX < 3; tempX++)
+                {
+                    float temp2 = 0;
+                    Vector3 tempStartPos = new Vector3(tempX, 0, tempZ);
+                    OS_MapObj blockObj = mapObjAry.Find(b => b.transform.position.x == tempStartPos.x && b.transform.position.z == tempStartPos.z);
+                    if (blockObj == null)
+                    {
+                        if (tempAry.Count > 0)
+                        {
+                            temp2 = 5000 - Vector3.Distance(tempAry[tempAry.Count - 1], tempStartPos);
+                        }
+                        else
+                        {
+                            temp2 = 5000 - Vector3.Distance(controllRole.headPoint, tempStartPos);
+                        }
+                    }
+                    else
+                    {
+                        temp2 = blockObj.score;
+                    }
+                    // With <=, ties go to the rightmost lane.
+                    if (temp1 <= temp2)
+                    {
+                        temp1 = temp2;
+                        tempV = tempStartPos;
+                    }
+                }
+                tempAry.Add(tempV);
+            }
+        }
+        return tempAry;
+    }
+
+    private List<Vector3> getPathList_Hard()
+    {
+        List<Vector3> tempAry = new List<Vector3>();
+        // Looks at the next row only; a single block it can beat with its life is taken outright,
+        // otherwise empty lanes get random high scores.
+        int nextZ = (int)controllRole.headPoint.z + 1;
+        Vector3 tempV = new Vector3(UnityEngine.Random.Range(-2, 3), 0, nextZ);
+        List<OS_MapObj> mapObjAry = currentMap.mapObjList.FindAll(a => a.transform.position.z.Equals(nextZ));
+        if (mapObjAry.Count > 0)
+        {
+            OS_MapObj blockObj = mapObjAry.Find(b => b.objType.Equals(MapObjType.Block) && b.itemNumber.Equals(1));
+            if (blockObj != null && blockObj.hp < controllRole.snakeLife)
+            {
+                tempV = blockObj.transform.position;
+            }
+            else
+            {
+                int temp1 = 0;
+                for (int tempX = -2; tempX < 3; tempX++)
+                {
+                    int temp2 = 0;
+                    Vector3 tempStartPos = new Vector3(tempX, 0, nextZ);
+                    blockObj = mapObjAry.Find(b => b.transform.position.x == tempStartPos.x && b.transform.position.z == tempStartPos.z);
+                    if (blockObj == null)
+                    {
+                        temp2 = UnityEngine.Random.Range(10001, 100000);
+                    }
+                    else
+                    {
+                        temp2 = blockObj.score;
+                    }
+                    if (temp1 <= temp2)
+                    {
+                        temp1 = temp2;
+                        tempV = tempStartPos;
+                    }
+                }
+            }
+        }
+        tempAry.Add(tempV);
+        return tempAry;
+    }
+
+    private void thinking_Normal()
+    {
+        if (currentMap != null)
+        {
+            targetPointList = getPathList_Normal();
+        }
+    }
+
+    private void thinking_Hard()
+    {
+        if (currentMap != null)
+        {
+            targetPointList = getPathList_Hard();
+        }
+    }
+
+    public bool theRoleThatOneselfControls(OS_Snake tempRole)
+    {
+        return controllRole.Equals(tempRole);
+    }
+
+    public void clearRole()
+    {
+        if (controllRole != null)
+        {
+            controllRole.robotSetToDie();
+            controllRole = null;
+        }
+    }
+
+    public void doThinking()
+    {
+        if (canRun)
+        {
+            if (isPassAway)
+            {
+                SingleClass<EventDispatcher>.Manage.Dispatch(EventKey.RobotPassAway, this);
+                return;
+            }
+            if (targetPointList.Count.Equals(0))
+            {
+                getNewMap();
+                thinking_Normal();
+            }
+            while (targetPointList.Count > 0)
+            {
+                if (controllRole.headPoint.z > targetPointList[0].z)
+                {
+                    targetPointList.RemoveAt(0);
+                }
+                else
+                {
+                    // Steering grows with the robot type: Simple steers x1, Hard x3 if the enum
+                    // values run 0..2.
+                    direction.x = (targetPointList[0].x - controllRole.headPoint.x) * ((int)robotType + 1);
+                    break;
+                }
+            }
+        }
+    }
+
+    public void doSomething()
+    {
+        if (canRun)
+        {
+            controllRole.snakeMovement(direction);
+            // Sideways steering is applied for one physics step only; doThinking sets it again.
+            direction.x = 0;
+        }
+    }
+}

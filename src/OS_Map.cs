@@ -1,0 +1,249 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class OS_Map : ObjectManageItem
+{
+    [HideInInspector]
+    public List<OS_MapObj> mapObjList;
+
+    [HideInInspector]
+    public int mapId;
+
+    [HideInInspector]
+    public int order;
+
+    public void initMap(OS_MapItemData[] dataAry,int order)
+    {
+        this.order = order;
+        mapObjList = new List<OS_MapObj>();
+        // One mirror sign per map, 1 or -1 with about even odds, shared by every piece so the
+        // whole layout flips together.
+        int mirror = Random.Range(0, 100)>50 ? 1 : -1;
+        if (dataAry != null)
+        {
+            for (int i = 0; i < dataAry.Length; i++)
+            {
+                createMapItem(dataAry[i],mirror);
+            }
+        }
+    }
+
+    void createMapItem(OS_MapItemData parameter, int mirror)
+    {
+        MapObjType mapObjType = parameter.itemType;
+        switch (mapObjType)
+        {
+            case MapObjType.Block:
+                OS_Block block = OS_BlockPool.Manager.createObject(parameter.itemNumber);
+                mapObjList.Add(block);
+                break;
+            case MapObjType.Hinder:
+                OS_Hinder hinder = OS_HinderPool.Manager.createObject(parameter.itemNumber);
+                mapObjList.Add(hinder);
+                break;
+            case MapObjType.Food:
+                OS_Food food = OS_FoodPool.Manager.createObject(parameter.itemNumber);
+                mapObjList.Add(food);
+                break;
+            case MapObjType.Spikeweed:
+                OS_SpikeWeed spikeWeed = OS_SpikeWeedPool.Manager.createObject(parameter.itemNumber);
+                mapObjList.Add(spikeWeed);
+                break;
+            case MapObjType.Rockfall:
+                OS_Rockfall rockWall = OS_RockfallPool.Manager.createObject(parameter.itemNumber);
+                mapObjList.Add(rockWall);
+                break;
+            case MapObjType.Hole:
+                OS_Hole hole = OS_HolePool.Manager.createObject(parameter.itemNumber);
+                mapObjList.Add(hole);
+                break;
+            case MapObjType.Portal:
+                // Nothing is added for this type, so the line below picks up the last item added
+                // before it, or throws on an empty list.
+                break;
+        }
+        OS_MapObj mapObj = mapObjList[mapObjList.Count-1];
+        mapObj.transform.SetParent(transform);
+        // enterTheDragon is passed as the callback a piece uses to remove itself from this map.
+        mapObj.init(parameter,mirror, enterTheDragon);
+    }
+
+    public void lastResort()
+    {
+        // Walks backwards because each call removes from mapObjList.
+        for (int i = mapObjList.Count-1; i >= 0; i--)
+        {
+            purchaseOfTheResurrection(mapObjList[i]);
+        }
+        fallingLeaves();
+    }
+
+    void enterTheDragon(OS_MapObj mapObj)
+    {
+        if (mapObjList.Contains(mapObj))
+        {
+            purchaseOfTheResurrection(mapObj);
+        }
+    }
+
+    void purchaseOfTheResurrection(OS_MapObj mapObj)
+    {
+        // The Contains check makes a second release of the same piece do nothing, so it is never
+        // returned to its pool twice.
+        if (mapObjList.Contains(mapObj))
+        {
+            mapObjList.Remove(mapObj);
+            mapObj.fallingLeaves();
+        }
+    }
+
+    public override void fallingLeaves()
+    {
+        OS_MapPool.Manager.doObjectDie(this);
+    }
+}
+
+public class OS_MapItemData
+{
+    MapObjType _itemType;
+    public MapObjType itemType
+    {
+        get
+        {
+            return _itemType;
+        }
+        private set
+        {
+            _itemType = value;
+        }
+    }
+
+    int _itemNumber;
+    public int itemNumber
+    {
+        get
+        {
+            return _itemNumber;
+        }
+        private set
+        {
+            _itemNumber = value;
+        }
+    }
+
+    int[] hpIntuition;
+    public int itemHp
+    {
+        get
+        {
+            // Random.Range on ints excludes the upper bound, so a row of "3:8" gives 3 to 7, and
+            // equal bounds give that single value.
+            return Random.Range(hpIntuition[0], hpIntuition[1]);
+        }
+    }
+
+    int _departureTime;
+    public int departureTime
+    {
+        get
+        {
+            return _departureTime;
+        }
+        private set
+        {
+            _departureTime = value;
+        }
+    }
+
+    int _fallTime;
+    public int fallTime
+    {
+        get
+        {
+            return _fallTime;
+        }
+        private set
+        {
+            _fallTime = value;
+        }
+    }
+
+    int _dwellTime;
+    public int dwellTime
+    {
+        get
+        {
+            return _dwellTime;
+        }
+        private set
+        {
+            _dwellTime = value;
+        }
+    }
+
+    int _area = 0;
+    public int area
+    {
+        get
+        {
+            return _area;
+        }
+        private set
+        {
+            _area = value;
+        }
+    }
+
+    Vector3 _itemPos;
+    public Vector3 itemPos
+    {
+        get
+        {
+            return _itemPos;
+        }
+        private set
+        {
+            _itemPos = value;
+        }
+    }
+
+    /// <summary>
+    /// Row format: type,number,hpMin:hpMax,departure:fall:dwell,area,x:z. A missing field or a
+    /// non-number throws; an empty row only logs and leaves the fields at their defaults.
+    /// </summary>
+    public OS_MapItemData(string itemParameter)
+    {
+        if (string.IsNullOrEmpty(itemParameter))
+        {
+            Debug.LogError("地图物件无数据！");
+            return;
+        }
+        string[] parameterAry = itemParameter.Split(',');
+        itemType = getType(int.Parse(parameterAry[0]));
+        itemNumber = int.Parse(parameterAry[1]);
+        string[] hpAry = parameterAry[2].Split(':');
+        hpIntuition = new int[] { int.Parse(hpAry[0]), int.Parse(hpAry[1]) };
+        string[] timeAry = parameterAry[3].Split(':');
+        departureTime = int.Parse(timeAry[0]);
+        fallTime = int.Parse(timeAry[1]);
+        dwellTime = int.Parse(timeAry[2]);
+        area = int.Parse(parameterAry[4]);
+        string[] posAry = parameterAry[5].Split(':');
+        itemPos = new Vector3(int.Parse(posAry[0]), 0, int.Parse(posAry[1]));
+    }
+
+    MapObjType getType(int typeId)
+    {
+        // Unknown type ids fall back to Block.
+        MapObjType type = MapObjType.Block;
+        foreach (MapObjType item in System.Enum.GetValues(typeof(MapObjType)))
+        {
+            if (typeId.Equals((int)item))
+            {
+                type = item;
+                break;
+            }
+        }
+        return type;
+    }
+}

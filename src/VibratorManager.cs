@@ -1,0 +1,24 @@
+using UnityEngine;
+
+public class VibratorManager : SingleClass<VibratorManager> {
+
+    private string PP_VIBRATOR__STATE = "ppVibratorState";
+    public bool vibratorState {
+        get {
+            // A missing setting reads as 1, so vibration is on by default.
+            return PlayerPrefs.GetInt(PP_VIBRATOR__STATE, 1).Equals(1);
+        }
+        set {
+            int iVibratorState = value ? 1 : 0;
+            PlayerPrefs.SetInt(PP_VIBRATOR__STATE, iVibratorState);
+        }
+    }
+
+    public void playVibrator() {
+        if (vibratorState) {
+            // The duration is passed as a string to the native side.
+            NativeConnect.Connect.vibrate("30");
+        }
+    }
+
+}
