@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using NativeConnect;
+using static NativeConnect;
 
 /// <summary>
 /// Lazily created singleton that wraps the native ad calls. Interstitials and banners are skipped

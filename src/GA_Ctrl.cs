@@ -1,5 +1,5 @@
 using UnityEngine;
-using NativeConnect;
+using static NativeConnect;
 
 /// <summary>
 /// Static wrappers that forward analytics events to Connect.postEvent as category, action and label

@@ -61,7 +61,7 @@ public class OS_AIManager : BaseManage<OS_AIManager>
     {
         RobotType type = getRandomType();
         bool isFront = UnityEngine.Random.value > 0.3f;
-        OS_Snake snake = OS_SnakePool.Manager.createObject();
+        OS_Snake snake = OS_SnakePool.Manager.createObject(0);
         snake.initSnake(getRobotSkin(type), getRobotStartPoint(isFront), getRobotInitialLife(isFront), true);
         OS_AIController controll = createController();
         controll.init(snake, type, getRobotFspeed(isFront));

@@ -202,7 +202,7 @@ public class OS_Block : OS_MapObj {
 	/// </summary>
 	public override void fallingLeaves()
     {
-		SingleClass<EventDispatcher>.Manage.RemoveListener(EventKey.BUFF_Bomb, doBomb);
+		SingleClass<EventDispatcher>.Manage.RemoveListener<int>(EventKey.BUFF_Bomb, doBomb);
 		OS_BlockPool.Manager.doObjectDie(this);
 	}
 

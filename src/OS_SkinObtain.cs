@@ -38,7 +38,7 @@ public class OS_SkinObtain : MonoBehaviour {
     }
 
     private void btnCallBack_Close() {
-        SoundManager.Manage.playEffectById(EffectType.Button);
+        SoundManager.Manage.playEffectById((int)SoundClip.Button);
         gameObject.SetActive(false);
         AdMgr.Instance.ShowInterAd();
     }

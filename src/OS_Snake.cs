@@ -872,11 +872,3 @@ public class OS_Snake : ObjectManageItem
         OS_SnakePool.Manager.doObjectDie(this);
     }
 }
-
-public enum SnakeState
-{
-    Normal,         //大小正常
-    Spurt,          //加速
-    Giant,          //巨大化
-    Die,            //死亡
-}

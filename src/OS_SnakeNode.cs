@@ -163,11 +163,3 @@ public class OS_SnakeNode : ObjectManageItem
         OS_SnakeNodePool.Manager.doObjectDie(this);
     }
 }
-
-public enum SnakeNodeState
-{
-    Init,
-    Head,
-    Body,
-    Tail,
-}
