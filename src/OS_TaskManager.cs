@@ -85,7 +85,7 @@ public class OS_TaskManager : SingleClass<OS_TaskManager> {
     {
         taskList = new List<TaskData>();
         //读取任务列表
-        for (int i = 1; i < DataManage.Manage.getTable<TaskData>().table.Count; i++)
+        for (int i = 1; i <= DataManage.Manage.getTable<TaskData>().table.Count; i++)
         {
             // Tasks the user already finished are skipped and never checked again.
             var state = SingleClass<OS_User>.Manage.fulfilTaskList.Contains(i);

@@ -18,9 +18,8 @@ public class OS_WChallenge : GameWindow {
         Transform tmContent = transform.Find("Scroll View/Viewport/Content");
         Transform tmItem = tmContent.GetChild(0);
         challengeList = new List<ChallengeItem>();
-        // Row i is built from getData(i) for i from 1 to Count-1. A table Count of 6 yields five
-        // rows.
-        for (int i = 1; i < DataManage.Manage.getTable<TaskData>().table.Count; i++)  //初始化Content容器
+        // Row i is built from getData(i) for i from 1 to Count. A table Count of 6 yields six rows.
+        for (int i = 1; i <= DataManage.Manage.getTable<TaskData>().table.Count; i++)  //初始化Content容器
         {
             Transform tm = null;
             // The first row reuses the template child already under Content; later rows are clones

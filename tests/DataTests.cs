@@ -2,6 +2,7 @@
 using System.Linq;
 using Xunit;
 
+[Collection("Game")]
 public class DataTests
 {
     [Fact]

@@ -1,0 +1,120 @@
+// Jobs of the started game that the screen does not show: the clock, the scenery, sound,
+// analytics and saving on pause or focus loss.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[Collection("Game")]
+public class InGameTests
+{
+    private readonly GameFixture game;
+
+    public InGameTests(GameFixture game)
+    {
+        this.game = game;
+    }
+
+    [Fact]
+    public void alarmsTickEverySecondAndReportDueOnce()
+    {
+        List<string> reports = new List<string>();
+        BaseManage<TimeManager>.Manage.addAlarmClock(TimeManager.AlarmClockType.onlineGift, DateTime.Now.AddHours(2), (due, hhmmss) => reports.Add(due + " " + hhmmss));
+        Host.run(2);
+        Assert.Equal(2, reports.Count);
+        Assert.Matches("^False 01:59:5[0-9]$", reports[1]);
+
+        reports.Clear();
+        BaseManage<TimeManager>.Manage.addAlarmClock(TimeManager.AlarmClockType.onlineGift, DateTime.Now.AddSeconds(-5), (due, hhmmss) => reports.Add(due + " " + hhmmss));
+        Host.run(3);
+        Assert.Matches("^True 00:00:-[4-6]$", Assert.Single(reports));
+    }
+
+    [Fact]
+    public void eachHallShowsOneSceneryAndSnowOrSunDropsItems()
+    {
+        Transform bg = GameObject.Find("OSGame/GameCamera/BG").transform;
+        HashSet<string> seen = new HashSet<string>();
+        for (int i = 0; i < 60 && seen.Count < 3; i++)
+        {
+            SingleClass<EventDispatcher>.Manage.Dispatch(EventKey.SwitchScenery);
+            Transform shown = Enumerable.Range(0, bg.childCount).Select(bg.GetChild).Single(child => child.gameObject.activeSelf);
+            seen.Add(shown.name);
+            if (shown.name != "Night(Clone)")
+            {
+                Transform effect = shown.Find("Effect");
+                int before = effect.GetComponentsInChildren<SpriteRenderer>().Length;
+                Host.run(2);
+                SpriteRenderer[] items = effect.GetComponentsInChildren<SpriteRenderer>();
+                Assert.InRange(items.Length - before, 3, 5);
+                Assert.StartsWith(shown.name.Replace("(Clone)", "_"), items[0].sprite.name);
+            }
+        }
+        Assert.Equal(new[] { "Night(Clone)", "Snowy(Clone)", "Sunny(Clone)" }, seen.OrderBy(name => name));
+    }
+
+    [Fact]
+    public void roundMusicPlaysInARoundAndNothingPlaysWithSoundOff()
+    {
+        AudioSource bgm = SoundManager.Manage.GetComponentsInChildren<AudioSource>()[0];
+        bool musicInRound = false;
+        GameFixture.playRound(() => musicInRound = bgm.isPlaying && bgm.clip.name == "clip_2001");
+        Assert.True(musicInRound);
+        Assert.False(bgm.isPlaying);
+        Assert.Contains(SoundManager.Manage.GetComponentsInChildren<AudioSource>(), source => source.clip != null && source.clip.name == "clip_1001");
+
+        Host.click("SettingBtn");
+        Host.click("Sound/On");
+        Host.click("Bg/CloseBtn");
+        Host.run(1.5f);
+        GameFixture.playRound(() => musicInRound = bgm.isPlaying);
+        Assert.False(musicInRound);
+        Assert.DoesNotContain(SoundManager.Manage.GetComponentsInChildren<AudioSource>(), source => source.isPlaying);
+
+        Host.click("SettingBtn");
+        Host.click("Sound/Off");
+        Host.click("Bg/CloseBtn");
+        Assert.True(SoundManager.Manage.clipIsPlayIng(1001));
+    }
+
+    [Fact]
+    public void analyticsEventsAreLoggedAndEmptyFieldsRefused()
+    {
+        StringWriter log = new StringWriter();
+        TextWriter console = Console.Out;
+        Console.SetOut(log);
+        try
+        {
+            Host.click("Bottom/ShareBtn");
+            Host.click("Bottom/ADBtn");
+            GA_Ctrl.click_Challenge("", true);
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        Assert.Equal(new[] { "New GA Event:HomeScreen-Click", "Error: PostEvent parameter have null" }, log.ToString().Trim().Split('\n'));
+    }
+
+    [Fact]
+    public void profileIsSavedOnPauseAndOnFocusLoss()
+    {
+        Host.click("SettingBtn");
+        int agility = SingleClass<OS_User>.Manage.agility;
+        Host.click(agility < 10 ? "Agility/Add" : "Agility/Subtract");
+        string changed = "User_Agility#" + SingleClass<OS_User>.Manage.agility;
+        Assert.DoesNotContain(changed, File.ReadAllText(game.prefsFile));
+        Host.sendApplicationMessage("OnApplicationPause", false);
+        Host.sendApplicationMessage("OnApplicationFocus", true);
+        Assert.DoesNotContain(changed, File.ReadAllText(game.prefsFile));
+        Host.sendApplicationMessage("OnApplicationPause", true);
+        Assert.Contains(changed, File.ReadAllText(game.prefsFile));
+
+        Host.click(agility < 10 ? "Agility/Subtract" : "Agility/Add");
+        Host.sendApplicationMessage("OnApplicationFocus", false);
+        Assert.Contains("User_Agility#" + agility, File.ReadAllText(game.prefsFile));
+        Host.click("Bg/CloseBtn");
+    }
+}
