@@ -58,8 +58,8 @@ public class OS_Map : ObjectManageItem
                 mapObjList.Add(hole);
                 break;
             case MapObjType.Portal:
-                // Nothing is added for this type, so the line below picks up the last item added
-                // before it, or throws on an empty list.
+                OS_Portal portal = OS_PortalPool.Manager.createObject(parameter.itemNumber);
+                mapObjList.Add(portal);
                 break;
         }
         OS_MapObj mapObj = mapObjList[mapObjList.Count-1];

@@ -119,6 +119,14 @@ namespace UnityEngine
                 return;
             }
             bool wasActive = activeInHierarchy;
+            if (wasActive && !value)
+            {
+                // As in Unity, a rigidbody taken out of the scene comes back at rest.
+                foreach (Rigidbody body in transform.GetComponentsInChildren<Rigidbody>())
+                {
+                    body.velocity = Vector3.zero;
+                }
+            }
             active = value;
             if (!wasActive && activeInHierarchy)
             {

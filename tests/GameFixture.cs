@@ -1,8 +1,10 @@
-// One game started in this test process the way the example host starts it, for the tests that
-// look at what the screen listing does not show. The tests of the "Game" collection share it, one
+// One game started in this test process the way the example host starts it (with a profile that
+// owns every skin), for the tests that look at what the screen listing does not show. The tests of the "Game" collection share it, one
 // after another; each leaves it in the hall.
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -12,9 +14,55 @@ public class GameFixture
 
     public GameFixture()
     {
+        File.WriteAllText(prefsFile, "playerData\tUser_Skins#1:2:3:4:5:6\n");
         Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", prefsFile);
         ExampleHost.buildScene();
         Host.run(1);
+    }
+
+    public static OS_Snake player
+    {
+        get { return BaseManage<OS_MainSnake>.Manage.snake; }
+    }
+
+    public static bool running
+    {
+        get { return BaseManage<OS_MainSnake>.Manage.couldBeRunning; }
+    }
+
+    /// <summary>
+    /// The active children of a scene node that hold a T.
+    /// </summary>
+    public static List<T> under<T>(string path)
+    {
+        Transform tm = GameObject.Find(path).transform;
+        return Enumerable.Range(0, tm.childCount).Select(tm.GetChild).Where(child => child.gameObject.activeSelf)
+            .Select(child => child.GetComponent<T>()).Where(t => t != null).ToList();
+    }
+
+    /// <summary>
+    /// Drags sideways until the snake's head is in lane x.
+    /// </summary>
+    public static void steerTo(float x)
+    {
+        for (int i = 0; i < 20 && running && Math.Abs(x - player.headPoint.x) > 0.1f; i++)
+        {
+            float distance = x - player.headPoint.x;
+            Host.drag(Math.Sign(distance) * 10, 0, Math.Max(0.02f, Math.Abs(distance) / SingleClass<OS_User>.Manage.agility - 0.02f));
+        }
+    }
+
+    /// <summary>
+    /// Steers out of the lane of a hole or hinder just ahead, so that a round lasts.
+    /// </summary>
+    public static void dodgeHolesAndHinders()
+    {
+        OS_MapObj danger = !running ? null : under<OS_Map>("OSGame/GameMap").SelectMany(map => map.mapObjList)
+            .FirstOrDefault(o => (o is OS_Hole || o is OS_Hinder) && Math.Abs(o.transform.position.x - player.headPoint.x) < 0.6f && o.transform.position.z - player.headPoint.z > 0 && o.transform.position.z - player.headPoint.z < 4);
+        if (danger != null)
+        {
+            steerTo(danger.transform.position.x == 0 ? 1 : 0);
+        }
     }
 
     /// <summary>
@@ -24,15 +72,22 @@ public class GameFixture
     {
         Assert.True(Host.click("PlayBtn"));
         Host.click("Guide(Clone)");
-        if (duringRound != null)
+        try
         {
-            duringRound();
+            if (duringRound != null)
+            {
+                duringRound();
+                steerTo(0);
+            }
         }
-        for (int i = 0; i < 300 && !Host.click("Clearing/RetrunBtn"); i++)
+        finally
         {
-            Host.run(1);
+            for (int i = 0; i < 300 && !Host.click("Clearing/RetrunBtn"); i++)
+            {
+                Host.run(1);
+            }
+            Host.run(0.5f);
         }
-        Host.run(0.5f);
         Assert.True(OS_GameManager.Interface.currentState.Equals(GameState.Hall));
     }
 }

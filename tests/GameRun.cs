@@ -32,6 +32,14 @@ public class GameRun
         get { return prefs.Split('\n').First(l => l.StartsWith("playerData\t")).Substring(11).Split(','); }
     }
 
+    /// <summary>
+    /// Commands that list the screen every step seconds, count times.
+    /// </summary>
+    public static string[] sample(float step, int count)
+    {
+        return Enumerable.Range(0, count).SelectMany(i => new[] { "wait " + step.ToString(System.Globalization.CultureInfo.InvariantCulture), "screen" }).ToArray();
+    }
+
     public Output play(params string[] commands)
     {
         ProcessStartInfo start = new ProcessStartInfo(Environment.GetEnvironmentVariable("DOTNET_HOST_PATH") ?? "dotnet", "Example.dll")
@@ -65,6 +73,27 @@ public class GameRun
                 int end = part.IndexOf("\n> ");
                 screens.Add(end < 0 ? part : part.Substring(0, end + 1));
             }
+        }
+
+        /// <summary>
+        /// The TextMeshes of a screen whose path holds what, as { value, x, y, z }: e.g. the
+        /// snakes' "Snake(Clone)/Lift" (life and head position) or a map piece's "Life".
+        /// </summary>
+        public static List<float[]> textMeshes(string screen, string what)
+        {
+            return screen.Split('\n').Where(l => l.StartsWith("TextMesh ") && l.Contains(what)).Select(l =>
+            {
+                string[] parts = l.Substring(l.LastIndexOf(": ") + 2).Replace(" at (", ",").Replace(")", "").Split(',');
+                return parts.Select(p => float.Parse(p, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
+            }).ToList();
+        }
+
+        /// <summary>
+        /// The player's snake (the first one) as { life, x, y, z }.
+        /// </summary>
+        public static float[] player(string screen)
+        {
+            return textMeshes(screen, "Snake(Clone)/Lift")[0];
         }
 
         /// <summary>

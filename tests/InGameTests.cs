@@ -44,12 +44,11 @@ public class InGameTests
             seen.Add(shown.name);
             if (shown.name != "Night(Clone)")
             {
-                Transform effect = shown.Find("Effect");
-                int before = effect.GetComponentsInChildren<SpriteRenderer>().Length;
+                // Items fall from y 20 to -15 in 10 s: those above 13 dropped in the last 2 s.
                 Host.run(2);
-                SpriteRenderer[] items = effect.GetComponentsInChildren<SpriteRenderer>();
-                Assert.InRange(items.Length - before, 3, 5);
-                Assert.StartsWith(shown.name.Replace("(Clone)", "_"), items[0].sprite.name);
+                SpriteRenderer[] dropped = shown.Find("Effect").GetComponentsInChildren<SpriteRenderer>().Where(item => item.transform.localPosition.y > 13).ToArray();
+                Assert.InRange(dropped.Length, 3, 5);
+                Assert.All(dropped, item => Assert.StartsWith(shown.name.Replace("(Clone)", "_"), item.sprite.name));
             }
         }
         Assert.Equal(new[] { "Night(Clone)", "Snowy(Clone)", "Sunny(Clone)" }, seen.OrderBy(name => name));
