@@ -82,12 +82,21 @@ public class GameFixture
         }
         finally
         {
-            for (int i = 0; i < 300 && !Host.click("Clearing/RetrunBtn"); i++)
-            {
-                Host.run(1);
-            }
-            Host.run(0.5f);
+            finishRound();
         }
+    }
+
+    /// <summary>
+    /// Waits for the round's results, then goes home.
+    /// </summary>
+    public static void finishRound()
+    {
+        Host.click("Guide(Clone)");
+        for (int i = 0; i < 300 && !Host.click("Clearing/RetrunBtn"); i++)
+        {
+            Host.run(1);
+        }
+        Host.run(0.5f);
         Assert.True(OS_GameManager.Interface.currentState.Equals(GameState.Hall));
     }
 }
