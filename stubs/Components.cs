@@ -50,7 +50,7 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
-        private float duration = 5;
+        internal float duration = 5;
 
         public MainModule main
         {
@@ -75,7 +75,6 @@ namespace UnityEngine
 
             public float duration
             {
-                get { return system.duration; }
                 set { system.duration = value; }
             }
         }
@@ -94,13 +93,11 @@ namespace UnityEngine
 
     public class SphereCollider : Collider
     {
-        public Vector3 center;
         public float radius = 0.5f;
     }
 
     public class BoxCollider : Collider
     {
-        public Vector3 center;
         public Vector3 size = Vector3.one;
     }
 

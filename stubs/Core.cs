@@ -84,9 +84,7 @@ namespace UnityEngine
     {
         Began,
         Moved,
-        Stationary,
         Ended,
-        Canceled,
     }
 
     public struct Touch

@@ -56,15 +56,7 @@ namespace UnityEngine
 
         public static void Destroy(Object obj)
         {
-            if (obj is GameObject go)
-            {
-                go.destroyHierarchy();
-            }
-            else if (obj is Component component && !component.destroyed)
-            {
-                component.gameObject.components.Remove(component);
-                Host.onComponentDestroyed(component);
-            }
+            ((GameObject)obj).destroyHierarchy();
         }
 
         public static void DontDestroyOnLoad(Object target)
@@ -107,7 +99,7 @@ namespace UnityEngine
             get { return active; }
         }
 
-        public bool activeInHierarchy
+        internal bool activeInHierarchy
         {
             get { return active && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
         }
@@ -165,11 +157,6 @@ namespace UnityEngine
                 }
             }
             return default(T);
-        }
-
-        public bool CompareTag(string tag)
-        {
-            return this.tag == tag;
         }
 
         /// <summary>
@@ -334,7 +321,7 @@ namespace UnityEngine
 
         public bool CompareTag(string tag)
         {
-            return gameObject.CompareTag(tag);
+            return gameObject.tag == tag;
         }
 
         internal Component cloneComponent()
@@ -396,7 +383,6 @@ namespace UnityEngine
         public Transform parent
         {
             get { return parentTm; }
-            set { SetParent(value); }
         }
 
         public void SetParent(Transform newParent)

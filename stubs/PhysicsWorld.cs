@@ -192,12 +192,11 @@ namespace UnityEngine
                 return new Shape
                 {
                     isSphere = true,
-                    center = position + Vector3.Scale(sphere.center, scale),
+                    center = position,
                     radius = sphere.radius * Mathf.Max(scale.x, Mathf.Max(scale.y, scale.z)),
                 };
             }
-            BoxCollider box = (BoxCollider)c;
-            return new Shape { center = position + Vector3.Scale(box.center, scale), half = Vector3.Scale(box.size, scale) * 0.5f };
+            return new Shape { center = position, half = Vector3.Scale(((BoxCollider)c).size, scale) * 0.5f };
         }
 
         /// <summary>

@@ -20,6 +20,25 @@ public class GameFixture
         Host.run(1);
     }
 
+    /// <summary>
+    /// The lines the game logs while action runs.
+    /// </summary>
+    public static string[] logOf(Action action)
+    {
+        StringWriter log = new StringWriter();
+        TextWriter console = Console.Out;
+        Console.SetOut(log);
+        try
+        {
+            action();
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        return log.ToString().Trim().Split('\n');
+    }
+
     public static OS_Snake player
     {
         get { return BaseManage<OS_MainSnake>.Manage.snake; }

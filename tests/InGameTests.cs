@@ -81,20 +81,13 @@ public class InGameTests
     [Fact]
     public void analyticsEventsAreLoggedAndEmptyFieldsRefused()
     {
-        StringWriter log = new StringWriter();
-        TextWriter console = Console.Out;
-        Console.SetOut(log);
-        try
+        string[] log = GameFixture.logOf(() =>
         {
             Host.click("Bottom/ShareBtn");
             Host.click("Bottom/ADBtn");
             GA_Ctrl.click_Challenge("", true);
-        }
-        finally
-        {
-            Console.SetOut(console);
-        }
-        Assert.Equal(new[] { "New GA Event:HomeScreen-Click", "Error: PostEvent parameter have null" }, log.ToString().Trim().Split('\n'));
+        });
+        Assert.Equal(new[] { "New GA Event:HomeScreen-Click", "Error: PostEvent parameter have null" }, log);
     }
 
     [Fact]

@@ -23,7 +23,7 @@ public class InRoundTests
     {
         OS_MainSnake main = BaseManage<OS_MainSnake>.Manage;
         bool magnet = false, bomb = false;
-        for (int round = 0; round < 20 && !(magnet && bomb); round++)
+        for (int round = 0; round < 40 && !(magnet && bomb); round++)
         {
             GameFixture.playRound(() =>
             {

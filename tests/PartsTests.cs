@@ -1,7 +1,6 @@
 // Parts that no code of the first commit opens or attaches (the editor did): opened or attached
 // in the started game the way the game opens its windows and attaches its components.
 using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -243,20 +242,13 @@ public class PartsTests
     [Fact]
     public void androidCallsReachTheDeviceStandIn()
     {
-        StringWriter log = new StringWriter();
-        TextWriter console = Console.Out;
-        Console.SetOut(log);
-        try
+        string[] log = GameFixture.logOf(() =>
         {
             Assert.Equal(0, UnityCallAndroid.CallStaticFunction<int>("com.example.Device", "battery", 1, "full"));
             UnityCallAndroid.CallStaticFunction("com.example.Device", "vibrate", 30);
             Assert.Null(UnityCallAndroid.GetStaticVariable<string>("com.example.Device", "model"));
-        }
-        finally
-        {
-            Console.SetOut(console);
-        }
+        });
         Assert.Equal(new[] { "Android com.example.Device.battery(1, full)", "Android com.example.Device.vibrate(30)", "Android com.example.Device.model" },
-            log.ToString().Trim().Split('\n'));
+            log);
     }
 }
