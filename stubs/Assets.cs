@@ -151,7 +151,6 @@ namespace UnityEngine
             float[] numbers = Array.ConvertAll(value.Split(','), s => type == typeof(string) || type == typeof(bool) ? 0 : float.Parse(s, CultureInfo.InvariantCulture));
             object parsed = type == typeof(string) ? value
                 : type == typeof(bool) ? bool.Parse(value)
-                : type == typeof(int) ? (int)numbers[0]
                 : type == typeof(Vector3) ? new Vector3(numbers[0], numbers[1], numbers[2])
                 : type == typeof(Vector2) ? new Vector2(numbers[0], numbers[1])
                 : (object)numbers[0];
