@@ -2,7 +2,7 @@
 // scripts find by path and one object holding OS_GameManager, then reads commands from standard
 // input, one a line, and prints Debug.Log lines as they come:
 //     wait S          run S seconds of game time
-//     click PATH      click the active Button whose path ends with PATH
+//     click PATH [N]  click the active Button whose path ends with PATH (the Nth where several do)
 //     drag DX DY S    hold the left button, move the mouse DX, DY pixels each frame for S seconds
 //     screen          list the active Buttons, Texts and TextMeshes
 //     quit            OnApplicationQuit, then exit (as does the end of input)
@@ -52,7 +52,12 @@ public static class ExampleHost
                 break;
             case "click":
                 string path = line.Trim().Substring(6).Trim();
-                if (!Host.click(path))
+                int nth = 0;
+                if (words.Length > 2 && int.TryParse(words[words.Length - 1], out nth))
+                {
+                    path = path.Substring(0, path.LastIndexOf(' ')).Trim();
+                }
+                if (!Host.click(path, nth))
                 {
                     Console.WriteLine("no active button at " + path);
                 }

@@ -86,7 +86,7 @@ public class OS_Food : OS_MapObj
         initialHp = parameter.itemHp;
         // itemHp rolls a new random value on every read, so it is read once into initialHp and the
         // same number is used for hp and score.
-        hp = parameter.itemHp;
+        hp = initialHp;
         score = initialScore + initialHp;
         // Applies a food-inflation skill that is already running, so pooled food spawned mid-skill
         // shows the doubled look at once.

@@ -210,6 +210,8 @@ public class OS_GameManager : SingletonManage<OS_GameManager> {
     }
 
     public void addLoginAlarmClock() {
+        // Cleared until the new clock reports, so the window stays closed once the last gift is signed.
+        isCanGetLgAwake = false;
         // Award ids 0 to 6 cover the seven daily gifts; after the last one no clock is added.
         if (SingleClass<OS_User>.Manage.loginAwardId <= 6)
         {

@@ -613,9 +613,9 @@ public class OS_Snake : ObjectManageItem
     {
         liftTexture.gameObject.SetActive(false);
         isEnterPortal = true;
-        // Waits 0.1 s per node, with a minimum of 0.5 s, so the body can file into the portal
-        // before everything is moved.
-        float nodeLag = nodeList.Count * 0.1f;
+        // Waits as long as the body takes to pass at the forward speed, with a minimum of 0.5 s, so
+        // the body can file into the portal before everything is moved.
+        float nodeLag = nodeList.Count * getNodeSpacing() / OS_MainSnake.Manage.currentFSpeed;
         nodeLag = Mathf.Max(nodeLag, 0.5f);
         yield return new WaitForSeconds(nodeLag);
         // All nodes are stacked on the destination; the body then spreads out along the new path

@@ -8,8 +8,8 @@ public class ShowFPS : MonoBehaviour
     {
         // Asks Unity to render at 60 frames per second.
         UnityEngine.Application.targetFrameRate = 60;
-        UpdateInterval = Time.realtimeSinceStartup;
-        _frames = 60;
+        _lastInterval = Time.realtimeSinceStartup;
+        _frames = 0;
     }
 
     void OnGUI()

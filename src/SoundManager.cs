@@ -41,6 +41,9 @@ public class SoundManager : MonoBehaviour
         bgmAS = createAudioSource();
         bgmAS.playOnAwake = false;
         bgmAS.loop = true;
+        // Both states start from the saved preference, so sound saved off stays off after a restart.
+        _bgmState = SavePlayState;
+        _effectState = SavePlayState;
         // AddComponent runs Awake immediately, so _manage is already set when Manage assigns it.
         _manage = this;
     }

@@ -75,13 +75,13 @@ public class HallTests
         Assert.Contains("Bg/Text: Video is loading", poor.screens[2]);
 
         GameRun rich = new GameRun("User_Gold#2000", "User_Skins#1:2:3:4:5:6");
-        var all = rich.play("wait 1", "click Bottom/ShopBtn", "click Content/Item(Clone)", "click LotteryBtn", "screen", "click OS_WShop(Clone)/CloseBtn");
-        Assert.Contains("New GA Event:SkinUse-6", all.log);
+        var all = rich.play("wait 1", "click Bottom/ShopBtn", "click Content/Item(Clone) 2", "click LotteryBtn", "screen", "click OS_WShop(Clone)/CloseBtn");
+        Assert.Contains("New GA Event:SkinUse-3", all.log);
         Assert.Contains("Bg/Text: All skin has been unlocked", all.screens[0]);
         Assert.Contains("GoldNum/Num: 2000", all.screens[0]);
-        Assert.Contains("User_EquipSkin#6", rich.profile);
+        Assert.Contains("User_EquipSkin#3", rich.profile);
 
-        var locked = new GameRun("User_Skins#2", "User_EquipSkin#2").play("wait 1", "click Bottom/ShopBtn", "click Content/Item", "screen");
+        var locked = new GameRun().play("wait 1", "click Bottom/ShopBtn", "click Content/Item(Clone) 1", "screen");
         Assert.Contains("Bg/Text: not unlock", locked.screens[0]);
     }
 
@@ -124,6 +124,20 @@ public class HallTests
         Assert.Contains("User_LoginAwardId#3", run.profile);
         string next = run.profile.First(pair => pair.StartsWith("User_LoginAwardTime#")).Substring(20);
         Assert.InRange(Convert.ToDateTime(next), DateTime.Now.AddHours(23), DateTime.Now.AddDays(1));
+    }
+
+    [Fact]
+    public void theSeventhLoginGiftIsTheLast()
+    {
+        GameRun run = new GameRun("User_LoginAwardId#6", "User_LoginAwardTime#" + DateTime.Now.AddDays(-1));
+        var output = run.play("wait 1", "click PlayBtn", "click Guide(Clone)", "wait 60", "click RetrunBtn", "screen", "click Bg/SignBtn", "wait 3", "screen",
+            "click PlayBtn", "wait 60", "click RetrunBtn", "screen");
+
+        int goldBefore = int.Parse(GameRun.Output.line(output.screens[0], "GoldNum/Num").Split(": ")[1]);
+        Assert.Contains("GoldNum/Num: " + (goldBefore + 500) + "\n", output.screens[1]);
+        Assert.Contains(hall + "PlayBtn", output.screens[2]);
+        Assert.DoesNotContain("OS_WLoginAward", output.screens[2]);
+        Assert.Contains("User_LoginAwardId#7", run.profile);
     }
 
     [Fact]

@@ -79,6 +79,24 @@ public class InGameTests
     }
 
     [Fact]
+    public void soundSavedOffStaysOffInANewSoundManager()
+    {
+        // As at a new start: sound saved off by an earlier run, and the SoundManager built anew.
+        PlayerPrefs.SetInt("ppSoundPlayState", 0);
+        UnityEngine.Object.Destroy(SoundManager.Manage.gameObject);
+        bool musicInRound = true;
+        GameFixture.playRound(() => musicInRound = SoundManager.Manage.GetComponentsInChildren<AudioSource>()[0].isPlaying);
+        Assert.False(musicInRound);
+        Assert.DoesNotContain(SoundManager.Manage.GetComponentsInChildren<AudioSource>(), source => source.isPlaying);
+
+        // Turned on the way the settings window does it (its buttons still show the state it opened with).
+        SoundManager.Manage.SavePlayState = 1;
+        Host.click("SettingBtn");
+        Host.click("Bg/CloseBtn");
+        Assert.True(SoundManager.Manage.clipIsPlayIng(1001));
+    }
+
+    [Fact]
     public void analyticsEventsAreLoggedAndEmptyFieldsRefused()
     {
         string[] log = GameFixture.logOf(() =>

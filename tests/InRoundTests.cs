@@ -88,6 +88,21 @@ public class InRoundTests
         Assert.True(bomb);
     }
 
+    [Fact]
+    public void foodShowsTheValueItScores()
+    {
+        // Classic has no skill, so nothing sets the shown value again after the food is placed.
+        Host.click("Bottom/ShopBtn");
+        Host.click("Content/Item");
+        Host.click("OS_WShop(Clone)/CloseBtn");
+        GameFixture.playRound(() =>
+        {
+            Host.run(8);
+            Assert.NotEmpty(foodOnTrack());
+            Assert.All(foodOnTrack(), food => Assert.Equal(food.score - 100000 + "", food.transform.Find("Life").GetComponent<TextMesh>().text));
+        });
+    }
+
     private static IEnumerable<OS_Food> foodOnTrack()
     {
         return GameFixture.under<OS_Map>("OSGame/GameMap").SelectMany(map => map.mapObjList.OfType<OS_Food>()).ToList();
@@ -122,8 +137,8 @@ public class InRoundTests
                 {
                     return;
                 }
-                Dictionary<OS_Food, string> food = GameFixture.under<OS_Map>("OSGame/GameMap").SelectMany(map => map.mapObjList.OfType<OS_Food>())
-                    .ToDictionary(f => f, f => f.transform.Find("Life").GetComponent<TextMesh>().text);
+                Dictionary<OS_Food, Tuple<string, Vector3>> food = GameFixture.under<OS_Map>("OSGame/GameMap").SelectMany(map => map.mapObjList.OfType<OS_Food>())
+                    .ToDictionary(f => f, f => Tuple.Create(f.transform.Find("Life").GetComponent<TextMesh>().text, f.transform.position));
                 float z = GameFixture.player.headPoint.z;
                 if (skin == 3)
                 {
@@ -145,23 +160,25 @@ public class InRoundTests
                         Assert.Equal(SnakeState.Normal, GameFixture.player.snakeState);
                         break;
                     case 3:
-                        List<OS_Hinder> hinders = GameFixture.under<OS_Map>("OSGame/GameMap").SelectMany(map => map.mapObjList.OfType<OS_Hinder>()).ToList();
+                        Dictionary<OS_Hinder, Vector3> hinders = GameFixture.under<OS_Map>("OSGame/GameMap").SelectMany(map => map.mapObjList.OfType<OS_Hinder>()).ToDictionary(h => h, h => h.transform.position);
                         Host.run(1.1f);
                         Assert.Equal(SnakeState.Giant, GameFixture.player.snakeState);
                         Assert.Equal(8, GameFixture.player.transform.localScale.y, 1);
                         Assert.Equal(10, camera.position.y, 1);
                         Assert.Equal(40, camera.localEulerAngles.x, 1);
                         Host.run(3.5f);
-                        List<OS_Hinder> passed = hinders.Where(h => h.transform.position.z < GameFixture.player.headPoint.z - 1).ToList();
-                        Assert.True(passed.Count == 0 || passed.Any(h => !h.gameObject.activeSelf));
+                        // A broken hinder goes back to the pool, where a new segment may take it again.
+                        List<OS_Hinder> passed = hinders.Keys.Where(h => hinders[h].z < GameFixture.player.headPoint.z - 1).ToList();
+                        Assert.True(passed.Count == 0 || passed.Any(h => !h.gameObject.activeSelf || !h.transform.position.Equals(hinders[h])));
                         Host.run(1.5f);
                         Assert.Equal(SnakeState.Normal, GameFixture.player.snakeState);
                         Assert.Equal(25, camera.localEulerAngles.x, 1);
                         break;
                     case 4:
-                        Assert.All(food.Where(f => f.Key.gameObject.activeSelf), f => Assert.Equal(2 * int.Parse(f.Value) + "", f.Key.transform.Find("Life").GetComponent<TextMesh>().text));
+                        Assert.All(food.Where(f => f.Key.gameObject.activeSelf), f => Assert.Equal(2 * int.Parse(f.Value.Item1) + "", f.Key.transform.Find("Life").GetComponent<TextMesh>().text));
                         Host.run(10.2f);
-                        Assert.All(food.Where(f => f.Key.gameObject.activeSelf), f => Assert.Equal(f.Value, f.Key.transform.Find("Life").GetComponent<TextMesh>().text));
+                        // Only food still where it was: a new segment may have reused a pooled one.
+                        Assert.All(food.Where(f => f.Key.gameObject.activeSelf && f.Key.transform.position.Equals(f.Value.Item2)), f => Assert.Equal(f.Value.Item1, f.Key.transform.Find("Life").GetComponent<TextMesh>().text));
                         break;
                 }
             });

@@ -149,8 +149,8 @@ public class PartsTests
         GameObject counter = new GameObject();
         ShowFPS fps = counter.AddComponent<ShowFPS>();
         Assert.Equal(60, Application.targetFrameRate);
-        // Awake sets the interval to the time of the start, so the second sample spans it.
-        Host.run(fps.UpdateInterval * 2 + 0.1f);
+        // The first sample comes half a second after the start and counts only the frames since.
+        Host.run(0.6f);
         float sampled = (float)typeof(ShowFPS).GetField("_fps", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(fps);
         Assert.Equal(1 / Host.frameTime, sampled, 0.5f);
         UnityEngine.Object.Destroy(counter);
@@ -230,8 +230,8 @@ public class PartsTests
         Assert.NotNull(piece.GetComponent<FlutterBall>());
         // It starts at the origin, moves 10 a second and turns back once more than 20 away.
         Vector2 before = piece.anchoredPosition;
-        Host.run(0.5f);
-        Assert.InRange(Vector2.Distance(before, piece.anchoredPosition), 1, 5.01f);
+        Host.step();
+        Assert.Equal(10 * Host.frameTime, Vector2.Distance(before, piece.anchoredPosition), 0.001f);
         for (int i = 0; i < 20; i++)
         {
             Host.run(1);

@@ -101,24 +101,27 @@ public class RoundTests
         Assert.Equal(92, falling[3], 1);
         Assert.Contains("Clearing/RetrunBtn", output.screens.Last());
 
-        var stopped = new GameRun().play(round("wait 13", "drag 8 0 0.5", "wait 12", "screen", "wait 2", "screen"));
+        var stopped = new GameRun().play(round("wait 13", "drag -8 0 0.5", "wait 12", "screen", "wait 2", "screen"));
         float[] first = GameRun.Output.player(stopped.screens[0]);
         float[] second = GameRun.Output.player(stopped.screens[1]);
         Assert.Equal(84.2f, second[3], 0.1f);
         Assert.Equal(first[3], second[3], 0.01f);
-        Assert.InRange(second[1], 1.9f, 2.3f);
+        Assert.InRange(second[1], -2.3f, -1.9f);
     }
 
     [Fact]
     public void aPortalLeadsToTheBonusLevelAndBack()
     {
-        var output = new GameRun().play(round("drag 8 0 0.5", "wait 2.5", "screen", "drag 8 0 0.5", "wait 5", "screen"));
+        // The start food first: nine nodes must all file into the portal.
+        var output = new GameRun().play(round("wait 1.3", "drag 8 0 0.5", "wait 2.5", "screen", "wait 1.5", "screen", "drag 8 0 0.5", "wait 5", "screen"));
         float[] bonus = GameRun.Output.player(output.screens[0]);
         Assert.InRange(bonus[2], 100, 101);
+        Assert.Equal(9, bonus[0]);
         Assert.Equal(5, output.screens[0].Split('\n').Select(l => l.Split("/TL")).Where(p => p.Length > 1).Select(p => p[1][0]).Distinct().Count());
-        float[] back = GameRun.Output.player(output.screens[1]);
+        Assert.InRange(GameRun.Output.player(output.screens[1])[2], 100, 101);
+        float[] back = GameRun.Output.player(output.screens[2]);
         Assert.InRange(back[2], 0, 1);
-        Assert.DoesNotContain("/TL", output.screens[1]);
+        Assert.DoesNotContain(GameRun.Output.textMeshes(output.screens[2], "GameMap/"), piece => piece[2] > 50);
     }
 
     [Fact]
