@@ -124,64 +124,69 @@ public class InRoundTests
             GameObject.Find("OSGame/GameCanvas/GameWindow/OS_WShop(Clone)/Scroll View/Viewport/Content").transform.GetChild(skin - 1).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
             Host.click("OS_WShop(Clone)/CloseBtn");
             bool fired = false;
-            GameFixture.playRound(() =>
+            // A round can end before the bar is full: then the next one tries again.
+            for (int round = 0; round < 5 && !fired; round++)
             {
-                GameObject shade = GameObject.Find("OSGame/GameCanvas/Battle/Skill(Clone)/Shade");
-                for (int tick = 0; tick < 600 && GameFixture.running && shade.activeSelf; tick++)
+                GameFixture.playRound(() =>
                 {
-                    Host.run(0.1f);
-                    GameFixture.dodgeHolesAndHinders();
-                    Assert.True(!GameFixture.running || Math.Abs(camera.position.z - GameFixture.player.headPoint.z + 6) < 1);
-                }
-                if (!GameFixture.running)
-                {
-                    return;
-                }
-                Dictionary<OS_Food, Tuple<string, Vector3>> food = GameFixture.under<OS_Map>("OSGame/GameMap").SelectMany(map => map.mapObjList.OfType<OS_Food>())
-                    .ToDictionary(f => f, f => Tuple.Create(f.transform.Find("Life").GetComponent<TextMesh>().text, f.transform.position));
-                float z = GameFixture.player.headPoint.z;
-                if (skin == 3)
-                {
-                    Assert.True(Host.click("Skill(Clone)/Icon"));
-                }
-                else
-                {
-                    Host.drag(0, 60, 0.02f);
-                }
-                fired = true;
-                Assert.True(shade.activeSelf);
-                switch (skin)
-                {
-                    case 2:
-                        Assert.Equal(SnakeState.Spurt, GameFixture.player.snakeState);
-                        Host.run(0.5f);
-                        Assert.InRange(GameFixture.player.headPoint.z - z, 5, 7);
-                        Host.run(2);
-                        Assert.Equal(SnakeState.Normal, GameFixture.player.snakeState);
-                        break;
-                    case 3:
-                        Dictionary<OS_Hinder, Vector3> hinders = GameFixture.under<OS_Map>("OSGame/GameMap").SelectMany(map => map.mapObjList.OfType<OS_Hinder>()).ToDictionary(h => h, h => h.transform.position);
-                        Host.run(1.1f);
-                        Assert.Equal(SnakeState.Giant, GameFixture.player.snakeState);
-                        Assert.Equal(8, GameFixture.player.transform.localScale.y, 1);
-                        Assert.Equal(10, camera.position.y, 1);
-                        Assert.Equal(40, camera.localEulerAngles.x, 1);
-                        Host.run(3.5f);
-                        // A broken hinder goes back to the pool, where a new segment may take it again.
-                        List<OS_Hinder> passed = hinders.Keys.Where(h => hinders[h].z < GameFixture.player.headPoint.z - 1).ToList();
-                        Assert.True(passed.Count == 0 || passed.Any(h => !h.gameObject.activeSelf || !h.transform.position.Equals(hinders[h])));
-                        Host.run(1.5f);
-                        Assert.Equal(SnakeState.Normal, GameFixture.player.snakeState);
-                        Assert.Equal(25, camera.localEulerAngles.x, 1);
-                        break;
-                    case 4:
-                        Assert.All(food.Where(f => f.Key.gameObject.activeSelf), f => Assert.Equal(2 * int.Parse(f.Value.Item1) + "", f.Key.transform.Find("Life").GetComponent<TextMesh>().text));
-                        Host.run(10.2f);
-                        // Only food still where it was: a new segment may have reused a pooled one.
-                        Assert.All(food.Where(f => f.Key.gameObject.activeSelf && f.Key.transform.position.Equals(f.Value.Item2)), f => Assert.Equal(f.Value.Item1, f.Key.transform.Find("Life").GetComponent<TextMesh>().text));
-                        break;
-                }
-            });
+                    GameObject shade = GameObject.Find("OSGame/GameCanvas/Battle/Skill(Clone)/Shade");
+                    for (int tick = 0; tick < 600 && GameFixture.running && shade.activeSelf; tick++)
+                    {
+                        Host.run(0.1f);
+                        GameFixture.dodgeHolesAndHinders();
+                        Assert.True(!GameFixture.running || Math.Abs(camera.position.z - GameFixture.player.headPoint.z + 6) < 1);
+                    }
+                    if (!GameFixture.running)
+                    {
+                        return;
+                    }
+                    Dictionary<OS_Food, Tuple<string, Vector3>> food = GameFixture.under<OS_Map>("OSGame/GameMap").SelectMany(map => map.mapObjList.OfType<OS_Food>())
+                        .ToDictionary(f => f, f => Tuple.Create(f.transform.Find("Life").GetComponent<TextMesh>().text, f.transform.position));
+                    float z = GameFixture.player.headPoint.z;
+                    if (skin == 3)
+                    {
+                        Assert.True(Host.click("Skill(Clone)/Icon"));
+                    }
+                    else
+                    {
+                        Host.drag(0, 60, 0.02f);
+                    }
+                    fired = true;
+                    Assert.True(shade.activeSelf);
+                    switch (skin)
+                    {
+                        case 2:
+                            Assert.Equal(SnakeState.Spurt, GameFixture.player.snakeState);
+                            Host.run(0.5f);
+                            Assert.InRange(GameFixture.player.headPoint.z - z, 5, 7);
+                            Host.run(2);
+                            Assert.Equal(SnakeState.Normal, GameFixture.player.snakeState);
+                            break;
+                        case 3:
+                            Dictionary<OS_Hinder, Vector3> hinders = GameFixture.under<OS_Map>("OSGame/GameMap").SelectMany(map => map.mapObjList.OfType<OS_Hinder>()).ToDictionary(h => h, h => h.transform.position);
+                            Host.run(1.1f);
+                            Assert.Equal(SnakeState.Giant, GameFixture.player.snakeState);
+                            Assert.Equal(8, GameFixture.player.transform.localScale.y, 1);
+                            Assert.Equal(10, camera.position.y, 1);
+                            Assert.Equal(40, camera.localEulerAngles.x, 1);
+                            Host.run(3.5f);
+                            // A broken hinder goes back to the pool, where a new segment may take it again; a giant
+                            // pushed up out of a block it grew into passes over them.
+                            List<OS_Hinder> passed = hinders.Keys.Where(h => hinders[h].z < GameFixture.player.headPoint.z - 1).ToList();
+                            Assert.True(passed.Count == 0 || GameFixture.player.headPoint.y > 1 || passed.Any(h => !h.gameObject.activeSelf || !h.transform.position.Equals(hinders[h])));
+                            Host.run(1.5f);
+                            Assert.Equal(SnakeState.Normal, GameFixture.player.snakeState);
+                            Assert.Equal(25, camera.localEulerAngles.x, 1);
+                            break;
+                        case 4:
+                            Assert.All(food.Where(f => f.Key.gameObject.activeSelf), f => Assert.Equal(2 * int.Parse(f.Value.Item1) + "", f.Key.transform.Find("Life").GetComponent<TextMesh>().text));
+                            Host.run(10.2f);
+                            // Only food still where it was: a new segment may have reused a pooled one.
+                            Assert.All(food.Where(f => f.Key.gameObject.activeSelf && f.Key.transform.position.Equals(f.Value.Item2)), f => Assert.Equal(f.Value.Item1, f.Key.transform.Find("Life").GetComponent<TextMesh>().text));
+                            break;
+                    }
+                });
+            }
             Assert.True(fired);
         }
     }
