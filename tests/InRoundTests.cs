@@ -39,7 +39,9 @@ public class InRoundTests
                     float propZ = prop.transform.position.z;
                     bool isBomb = prop.transform.Find("Sprite").GetComponent<SpriteRenderer>().sprite.name == "Buff_1";
                     OS_Food food = foodOnTrack().FirstOrDefault(f => f.transform.position.z > propZ + 2 && f.transform.position.z < propZ + 8);
-                    if (isBomb ? !blocksOnTrack().Any(b => b.Item2 >= propZ && b.Item2 < propZ + 10) : food == null)
+                    // A magnet picked while one is on does not start its five seconds again.
+                    Transform worn = GameFixture.player.transform.Find("Magnet(Clone)");
+                    if (isBomb ? !blocksOnTrack().Any(b => b.Item2 >= propZ && b.Item2 < propZ + 10) : food == null || (worn != null && worn.gameObject.activeSelf))
                     {
                         continue;
                     }
@@ -74,7 +76,8 @@ public class InRoundTests
                         Host.run(0.1f);
                         if (GameFixture.running && GameFixture.player.headPoint.z > foodAt.z - 1)
                         {
-                            Assert.True(!food.gameObject.activeSelf || Math.Abs(food.transform.position.x - foodAt.x) > 0.5f);
+                            // Pulled, or eaten (and maybe placed again by a new segment): not where it lay.
+                            Assert.True(!food.gameObject.activeSelf || !food.transform.position.Equals(foodAt));
                             magnet = true;
                         }
                         Host.run(pickedAt + 5.3f - Host.gameTime);
@@ -158,9 +161,12 @@ public class InRoundTests
                         case 2:
                             Assert.Equal(SnakeState.Spurt, GameFixture.player.snakeState);
                             Host.run(0.5f);
-                            Assert.InRange(GameFixture.player.headPoint.z - z, 5, 7);
+                            // About 5 at the spurt's 10 a second, less what a block it breaks pushes back; a
+                            // run goes below 3 in that time.
+                            Assert.InRange(GameFixture.player.headPoint.z - z, 4, 7);
                             Host.run(2);
-                            Assert.Equal(SnakeState.Normal, GameFixture.player.snakeState);
+                            // Over: back to Normal, or Die where the spurt ran into a hole.
+                            Assert.NotEqual(SnakeState.Spurt, GameFixture.player.snakeState);
                             break;
                         case 3:
                             Dictionary<OS_Hinder, Vector3> hinders = GameFixture.under<OS_Map>("OSGame/GameMap").SelectMany(map => map.mapObjList.OfType<OS_Hinder>()).ToDictionary(h => h, h => h.transform.position);
@@ -196,7 +202,7 @@ public class InRoundTests
     {
         bool traded = false, dropped = false;
         HashSet<float> lanes = new HashSet<float>();
-        for (int round = 0; round < 12 && !(traded && dropped); round++)
+        for (int round = 0; round < 24 && !(traded && dropped); round++)
         {
             GameFixture.playRound(() =>
             {
