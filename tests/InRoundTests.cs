@@ -143,8 +143,7 @@ public class InRoundTests
                     {
                         return;
                     }
-                    Dictionary<OS_Food, Tuple<string, Vector3>> food = GameFixture.under<OS_Map>("OSGame/GameMap").SelectMany(map => map.mapObjList.OfType<OS_Food>())
-                        .ToDictionary(f => f, f => Tuple.Create(f.transform.Find("Life").GetComponent<TextMesh>().text, f.transform.position));
+                    Dictionary<OS_Food, Tuple<string, Vector3>> food = foodOnTrack().ToDictionary(f => f, f => Tuple.Create(f.transform.Find("Life").GetComponent<TextMesh>().text, f.transform.position));
                     float z = GameFixture.player.headPoint.z;
                     if (skin == 3)
                     {
