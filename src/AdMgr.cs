@@ -45,6 +45,10 @@ public class AdMgr
         {
             Connect.showBlock(adPlayClosedCallBack);
         }
+        else if (adPlayClosedCallBack != null)
+        {
+            adPlayClosedCallBack("");
+        }
     }
 
     public void ShowBannerAd() 

@@ -221,7 +221,7 @@ public class GA_Ctrl
 
     public static void Task_Complete(int taskId) 
     {
-        Connect.postEvent("Task", taskId + "", "Ture");
+        Connect.postEvent("Task", taskId + "", "True");
     }
 
     public static void Task_VideoLoaded(bool state)

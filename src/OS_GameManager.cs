@@ -63,11 +63,11 @@ public class OS_GameManager : SingletonManage<OS_GameManager> {
     }
 
     /// <summary>
-    /// The account-change callback runs the whole login path again, which calls initGame and adds
-    /// its listeners and components a second time.
+    /// The account-change callback reports the player info again; the game is built only once, at
+    /// the first login.
     /// </summary>
     private void onChange(string info) {
-        onLoginSuccess(info);
+        uploadPlayerInfo();
     }
 
 

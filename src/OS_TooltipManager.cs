@@ -23,9 +23,9 @@ public class OS_TooltipManager : BaseManage<OS_TooltipManager> {
     public void showTooltip(string msg) {
         msgText.text = msg;
         tooltipGo.SetActive(true);
-        // Each call starts its own 1 s hide, so a message shown soon after another can be hidden
-        // early by the older timer.
-        StartCoroutine(hideTooltip());
+        // A new message restarts the 1 s hide, so an older timer cannot hide it early.
+        StopCoroutine("hideTooltip");
+        StartCoroutine("hideTooltip");
     }
 
     private IEnumerator hideTooltip() {

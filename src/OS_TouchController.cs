@@ -94,8 +94,8 @@ public class OS_TouchController : BaseManage<OS_TouchController> {
             moveTouch();
             startTouchPos = currentTouch.position;
         }
-        // A Canceled touch sends no Touch_End event.
-        if (currentTouch.phase == TouchPhase.Ended)
+        // A Canceled touch ends the touch as well.
+        if (currentTouch.phase == TouchPhase.Ended || currentTouch.phase == TouchPhase.Canceled)
         {
             endTouch();
         }

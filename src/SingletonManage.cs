@@ -11,7 +11,8 @@ public abstract class SingletonManage<T> : MonoBehaviour where T : SingletonMana
         }
     }
     /// <summary>
-    /// Interface is null before Awake and after OnDestroy; the latest Awake wins.
+    /// Interface is null before Awake and after the current instance's OnDestroy; the latest Awake
+    /// wins.
     /// </summary>
     protected void Awake()
     {
@@ -19,6 +20,9 @@ public abstract class SingletonManage<T> : MonoBehaviour where T : SingletonMana
     }
     protected void OnDestroy()
     {
-        _interface = null;
+        if (_interface == this)
+        {
+            _interface = null;
+        }
     }
 }

@@ -278,7 +278,7 @@ public class SoundManager : MonoBehaviour
         {
             for (int i = 0; i < effectASList.Count; i++)
             {
-                if (effectASList[i].clip.Equals(audioClipArray[id]) && effectASList[i].isPlaying)
+                if (effectASList[i].clip == audioClipArray[id] && effectASList[i].isPlaying)
                 {
                     return true;
                 }

@@ -70,9 +70,9 @@ public class TimeManager : BaseManage<TimeManager> {
                 // Clamped at zero so an already passed target reports finished instead of a
                 // negative count.
                 int diffTime = Mathf.Max(0, (int)tsSub.TotalSeconds);
-                // Formatted from the unclamped difference, so hours wrap past 24 and a past target
-                // shows negative parts.
-                string hhmmss = string.Format("{0:s}:{1:s}:{2:s}", tsSub.Hours.ToString().PadLeft(2, '0'), tsSub.Minutes.ToString().PadLeft(2, '0'), tsSub.Seconds.ToString().PadLeft(2, '0'));
+                // Formatted from the clamped difference, with whole days counted in the hours.
+                TimeSpan shownTs = TimeSpan.FromSeconds(diffTime);
+                string hhmmss = string.Format("{0:s}:{1:s}:{2:s}", ((int)shownTs.TotalHours).ToString().PadLeft(2, '0'), shownTs.Minutes.ToString().PadLeft(2, '0'), shownTs.Seconds.ToString().PadLeft(2, '0'));
                 if (timeAction != null) {
                     timeAction(diffTime <= 0, hhmmss);
                 }

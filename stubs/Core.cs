@@ -85,6 +85,7 @@ namespace UnityEngine
         Began,
         Moved,
         Ended,
+        Canceled,
     }
 
     public struct Touch

@@ -29,7 +29,18 @@ public class InGameTests
         reports.Clear();
         BaseManage<TimeManager>.Manage.addAlarmClock(TimeManager.AlarmClockType.onlineGift, DateTime.Now.AddSeconds(-5), (due, hhmmss) => reports.Add(due + " " + hhmmss));
         Host.run(3);
-        Assert.Matches("^True 00:00:-[4-6]$", Assert.Single(reports));
+        Assert.Equal("True 00:00:00", Assert.Single(reports));
+    }
+
+    [Fact]
+    public void anAccountChangeDoesNotBuildTheGameAgain()
+    {
+        Transform canvas = GameObject.Find("OSGame/GameCanvas").transform;
+        int children = canvas.childCount;
+        NativeConnect.Connect.callChangeAccount("");
+        Host.run(0.5f);
+        Assert.Equal(children, canvas.childCount);
+        Assert.Single(GameObject.Find("OSGame/GameCamera").transform.GetComponentsInChildren<OS_CameraManager>());
     }
 
     [Fact]

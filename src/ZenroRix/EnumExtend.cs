@@ -26,13 +26,14 @@ namespace ZenroRix {
             return enumAry;
         }
 
+        // One Random for every call, so calls in quick succession do not repeat a clock seed.
+        System.Random rm = new System.Random();
+
         /// <summary>
         /// 获取一个随机的枚举成员
         /// </summary>
         public T GetRandomEnumMember<T>() {
             T[] enumAry = EnumToAry<T>();
-            // A new Random per call, so calls in quick succession can return the same member.
-            System.Random rm = new System.Random();
 
             // Next's upper bound is exclusive, so every index from 0 to Length-1 can be chosen.
             return enumAry[rm.Next(0, enumAry.Length)];
