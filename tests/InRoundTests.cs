@@ -199,12 +199,12 @@ public class InRoundTests
     [Fact]
     public void aRivalSpawnsSteersIsDroppedAndTradesSegments()
     {
-        bool traded = false, dropped = false;
-        HashSet<float> lanes = new HashSet<float>();
-        for (int round = 0; round < 24 && !(traded && dropped); round++)
+        bool traded = false, dropped = false, steered = false;
+        for (int round = 0; round < 24 && !(traded && dropped && steered); round++)
         {
             GameFixture.playRound(() =>
             {
+                HashSet<float> lanes = new HashSet<float>();
                 float entered = Host.gameTime;
                 OS_Snake rival = null;
                 int playerLife = 0, rivalLife = 0;
@@ -242,6 +242,7 @@ public class InRoundTests
                     playerLife = GameFixture.player.snakeLife;
                     rivalLife = rival.snakeLife;
                     lanes.Add(Mathf.FloorToInt(rival.headPoint.x + 0.5f));
+                    steered |= lanes.Count > 1;
                     gap = Math.Max(rival.tailPoint.z - GameFixture.player.headPoint.z - 20, GameFixture.player.tailPoint.z - rival.tailPoint.z);
                     if (tick % 5 == 0)
                     {
@@ -257,7 +258,7 @@ public class InRoundTests
         }
         Assert.True(traded);
         Assert.True(dropped);
-        Assert.True(lanes.Count > 1);
+        Assert.True(steered);
     }
     [Fact]
     public void blockColourFollowsItsHp()
