@@ -152,7 +152,7 @@ public class OS_GameManager : SingletonManage<OS_GameManager> {
         SingleClass<OS_EffectsManager>.Manage.reset();
         BaseManage<OS_AIManager>.Manage.reset();
         SingleClass<OS_PropManager>.Manage.reset();
-        SoundManager.Manage.playBGMById(2001);
+        SoundManager.Manage.playBGMById((int)SoundClip.BGM);
         // An index of 0 starts the round without a sprint.
         if (index != 0) {
             BaseManage<OS_MainSnake>.Manage.startTheSprint();

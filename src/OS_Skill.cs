@@ -50,7 +50,7 @@ public class OS_Skill : MonoBehaviour
 
     void btnCallBack_Skill()
     {
-        SoundManager.Manage.playEffectById(1001);
+        SoundManager.Manage.playEffectById((int)SoundClip.Button);
         // Clicks still play the sound but do nothing while the snake cannot run.
         if (BaseManage<OS_MainSnake>.Manage.couldBeRunning)
         {

@@ -405,7 +405,7 @@ public class OS_Snake : ObjectManageItem
             EventDispatcher.Manage.Dispatch<int>(EventKey.FlyWord, addHp);
             EventDispatcher.Manage.Dispatch<int>(EventKey.UpDateEnergy, 5);
             EventDispatcher.Manage.Dispatch(EventKey.Pick_Food);
-            SoundManager.Manage.playEffectById(1003);
+            SoundManager.Manage.playEffectById((int)SoundClip.Pickup);
         }
         addLife(addHp);
     }
@@ -424,7 +424,7 @@ public class OS_Snake : ObjectManageItem
 
         if (tBool && !isAiControll)
         {
-            SoundManager.Manage.playEffectById(1002);
+            SoundManager.Manage.playEffectById((int)SoundClip.Broken);
             SingleClass<VibratorManager>.Manage.playVibrator();
             EventDispatcher.Manage.Dispatch(EventKey.UpdateTaskCrashCube);
             EventDispatcher.Manage.Dispatch<int>(EventKey.UpDateEnergy, 5);
@@ -551,9 +551,9 @@ public class OS_Snake : ObjectManageItem
     {
         if (magnetBUFF)
         {
-            if (!SoundManager.Manage.clipIsPlayIng(1007))
+            if (!SoundManager.Manage.clipIsPlayIng((int)SoundClip.Magnet))
             {
-                SoundManager.Manage.playEffectById(1007);
+                SoundManager.Manage.playEffectById((int)SoundClip.Magnet);
             }
 
             magnetTm.position = headPoint;
@@ -574,7 +574,7 @@ public class OS_Snake : ObjectManageItem
         {
             EventDispatcher.Manage.Dispatch<int>(EventKey.BUFF_Bomb, (int)headPoint.z);
             EventDispatcher.Manage.Dispatch(EventKey.Pick_Bomb);
-            SoundManager.Manage.playEffectById(1006);
+            SoundManager.Manage.playEffectById((int)SoundClip.Bomb);
         }
     }
 
@@ -854,7 +854,7 @@ public class OS_Snake : ObjectManageItem
         }
         else
         {
-            SoundManager.Manage.playEffectById(1005);
+            SoundManager.Manage.playEffectById((int)SoundClip.Die);
             EventDispatcher.Manage.Dispatch<Vector3>(EventKey.UpdatePlayerDiePoint, deathPoint);
             EventDispatcher.Manage.Dispatch(EventKey.PlayerDie);
         }

@@ -176,7 +176,7 @@ public class OS_WChallenge : GameWindow {
         /// 领取奖励回调
         /// </summary>
         private void btnCallBack_GetAward() {
-            SoundManager.Manage.playEffectById(1001);
+            SoundManager.Manage.playEffectById((int)SoundClip.Button);
             // Switching to Completel hides the CanReceive group and its button before the reward
             // is announced and paid.
             taskState = TaskState.Completel;

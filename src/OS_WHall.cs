@@ -57,7 +57,7 @@ public class OS_WHall : GameWindow {
 
 
     private void btnCallBack_Play() {
-        SoundManager.Manage.playEffectById(1001);
+        SoundManager.Manage.playEffectById((int)SoundClip.Button);
         GA_Ctrl.click_Start();
         // The plain play button enters with 0, and the reward-video path enters with 1.
         SingleClass<EventDispatcher>.Manage.Dispatch(EventKey.EnterRoom, 0);
@@ -86,7 +86,7 @@ public class OS_WHall : GameWindow {
         if (resulit.Equals("True"))
         {
             GA_Ctrl.Click_VideoSucceed();
-            SoundManager.Manage.playEffectById(1001);
+            SoundManager.Manage.playEffectById((int)SoundClip.Button);
             GA_Ctrl.click_Start();
             SingleClass<EventDispatcher>.Manage.Dispatch(EventKey.EnterRoom, 1);
             this.gameObject.SetActive(false);
@@ -97,7 +97,7 @@ public class OS_WHall : GameWindow {
 
     private void btnCallBack_Setting()
     {
-        SoundManager.Manage.playEffectById(1001);
+        SoundManager.Manage.playEffectById((int)SoundClip.Button);
         GA_Ctrl.click_Set();
         SingleClass<OS_WindowManager>.Manage.createWindow<OS_WSetting>(WindowID.Setting, (obj) => {
             obj.showView();
@@ -106,7 +106,7 @@ public class OS_WHall : GameWindow {
 
     private void btnCallBack_Shop()
     {
-        SoundManager.Manage.playEffectById(1001);
+        SoundManager.Manage.playEffectById((int)SoundClip.Button);
         GA_Ctrl.Click_Shop();
         SingleClass<OS_WindowManager>.Manage.createWindow<OS_WShop>(WindowID.Shop, (obj) => {
             obj.showView();
@@ -115,7 +115,7 @@ public class OS_WHall : GameWindow {
 
     private void btnCallBack_Challenge()
     {
-        SoundManager.Manage.playEffectById(1001);
+        SoundManager.Manage.playEffectById((int)SoundClip.Button);
         GA_Ctrl.Click_Achievement();
         SingleClass<OS_WindowManager>.Manage.createWindow<OS_WChallenge>(WindowID.Challenge, (obj) => {
             obj.showView();
@@ -124,7 +124,7 @@ public class OS_WHall : GameWindow {
 
     private void btnCallBack_AD()
     {
-        SoundManager.Manage.playEffectById(1001);
+        SoundManager.Manage.playEffectById((int)SoundClip.Button);
         GA_Ctrl.Click_NoADS();
         // Reacts only when ads are already off; otherwise the click just plays a sound and logs
         // the event.
@@ -136,7 +136,7 @@ public class OS_WHall : GameWindow {
 
     private void btnCallBack_Share()
     {
-        SoundManager.Manage.playEffectById(1001);
+        SoundManager.Manage.playEffectById((int)SoundClip.Button);
 
     }
     /// <summary>

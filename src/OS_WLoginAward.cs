@@ -115,7 +115,7 @@ public class OS_WLoginAward : GameWindow {
     }
 
     private void btnCallBacl_Sign() {
-        SoundManager.Manage.playEffectById(1001);
+        SoundManager.Manage.playEffectById((int)SoundClip.Button);
         // Pays row loginAwardId+1, the row shown on item loginAwardId. An id of 2 pays row 3,
         // shown on the third item.
         int nextId = SingleClass<OS_User>.Manage.loginAwardId + 1;

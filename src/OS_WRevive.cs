@@ -79,7 +79,7 @@ public class OS_WRevive : GameWindow {
 
 	private void btnCallBack_revive()
 	{
-		SoundManager.Manage.playEffectById(1001);
+		SoundManager.Manage.playEffectById((int)SoundClip.Button);
 		GA_Ctrl.Fuhuo_VideoWatchClick();
 		isCountDown = false;
 		AdMgr.Instance.ShowRewardVideoAd(onResulit_Again);
@@ -102,7 +102,7 @@ public class OS_WRevive : GameWindow {
 	}
 	private void btnCallBack_continue()
 	{
-		SoundManager.Manage.playEffectById(1001);
+		SoundManager.Manage.playEffectById((int)SoundClip.Button);
 		GA_Ctrl.Fuhuo_ContinueClick();
 		isCountDown = false;
 		gameObject.SetActive(false);
@@ -111,13 +111,13 @@ public class OS_WRevive : GameWindow {
 	}
 	private void btnCallBack_ReturnHome()
 	{
-		SoundManager.Manage.playEffectById(1001);
+		SoundManager.Manage.playEffectById((int)SoundClip.Button);
 		gameObject.SetActive(false);
 		SingleClass<EventDispatcher>.Manage.Dispatch(EventKey.EnterHall);
 	}
 	private void btnCallBack_Video()
 	{
-		SoundManager.Manage.playEffectById(1001);
+		SoundManager.Manage.playEffectById((int)SoundClip.Button);
 		if (AdMgr.Instance.IsRewardVideoAdLoaded)
 		{
 			AdMgr.Instance.ShowRewardVideoAd(watchVideoCallBack);

@@ -42,13 +42,13 @@ public class OS_WSetting : GameWindow {
 		offGo.SetActive(soundState);
 		onGo.SetActive(!soundState);
 		SoundManager.Manage.SavePlayState = soundState?0:1;
-		SoundManager.Manage.playEffectById(1001);
+		SoundManager.Manage.playEffectById((int)SoundClip.Button);
 		GA_Ctrl.click_Sound();
 	}
 
 	private void btnCallBack_Close()
 	{
-		SoundManager.Manage.playEffectById(1001);
+		SoundManager.Manage.playEffectById((int)SoundClip.Button);
 		gameObject.SetActive(false);
 	}
 
@@ -58,7 +58,7 @@ public class OS_WSetting : GameWindow {
 	/// </summary>
 	private void btnCallBack_Agillity(int value)
 	{
-		SoundManager.Manage.playEffectById(1001);
+		SoundManager.Manage.playEffectById((int)SoundClip.Button);
 		int agility = SingleClass<OS_User>.Manage.agility;
 		agility += value;
 		agility = Mathf.Clamp(agility, 1, 10);

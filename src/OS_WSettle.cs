@@ -34,25 +34,25 @@ public class OS_WSettle : GameWindow {
 
 	private void btnCallBack_Setting()
 	{
-		SoundManager.Manage.playEffectById(1001);
+		SoundManager.Manage.playEffectById((int)SoundClip.Button);
 		SingleClass<OS_WindowManager>.Manage.createWindow<OS_WSetting>(WindowID.Setting, (obj) => { obj.showView(); });
 	}
 
 	private void btnCallBack_OneMore()
 	{
-		SoundManager.Manage.playEffectById(1001);
+		SoundManager.Manage.playEffectById((int)SoundClip.Button);
 		SingleClass<EventDispatcher>.Manage.Dispatch(EventKey.EnterRoom,1);
 		gameObject.SetActive(false);
 	}
 
 	private void btnCallBack_Share()
 	{
-		SoundManager.Manage.playEffectById(1001);
+		SoundManager.Manage.playEffectById((int)SoundClip.Button);
 	}
 
 	private void btnCallBack_Home()
 	{
-		SoundManager.Manage.playEffectById(1001);
+		SoundManager.Manage.playEffectById((int)SoundClip.Button);
 		GA_Ctrl.JieSuan_GoHomeClick();
 		SingleClass<EventDispatcher>.Manage.Dispatch(EventKey.EnterHall);
 		gameObject.SetActive(false);
@@ -60,7 +60,7 @@ public class OS_WSettle : GameWindow {
 
 	private void btnCallBack_Shop()
 	{
-		SoundManager.Manage.playEffectById(1001);
+		SoundManager.Manage.playEffectById((int)SoundClip.Button);
 		SingleClass<OS_WindowManager>.Manage.createWindow<OS_WShop>(WindowID.Shop, (obj) => { obj.showView(); });
 	}
 }

@@ -94,13 +94,13 @@ public class OS_WShop : GameWindow {
 			lastEquipId = SingleClass<OS_User>.Manage.equipSkin;
 			BaseManage<OS_MainSnake>.Manage.switchTheSkin(lastEquipId);
 		}
-		SoundManager.Manage.playEffectById(1001);
+		SoundManager.Manage.playEffectById((int)SoundClip.Button);
 		gameObject.SetActive(false);
 	}
 	
 	private void btnCallBack_Lottery()
 	{
-		SoundManager.Manage.playEffectById(1001);
+		SoundManager.Manage.playEffectById((int)SoundClip.Button);
 		// The lottery price is charged only when the player can afford it and at least one skin is
 		// still locked.
 		if (BaseManage<OS_GoldManager>.Manage.goldNum >= SingleClass<OS_User>.Manage.lottery)

@@ -86,7 +86,7 @@ public class InGameTests
         Host.click("SettingBtn");
         Host.click("Sound/Off");
         Host.click("Bg/CloseBtn");
-        Assert.True(SoundManager.Manage.clipIsPlayIng(1001));
+        Assert.True(SoundManager.Manage.clipIsPlayIng((int)SoundClip.Button));
     }
 
     [Fact]
@@ -104,7 +104,7 @@ public class InGameTests
         SoundManager.Manage.SavePlayState = 1;
         Host.click("SettingBtn");
         Host.click("Bg/CloseBtn");
-        Assert.True(SoundManager.Manage.clipIsPlayIng(1001));
+        Assert.True(SoundManager.Manage.clipIsPlayIng((int)SoundClip.Button));
     }
 
     [Fact]
