@@ -93,7 +93,7 @@ public class OS_AIController
     {
         if (isGetNewMap)
         {
-            OS_Map tempMap = SingleClass<OS_MapManager>.Manage.getRobotWhereTheMap((int)controllRole.headPoint.z);
+            OS_Map tempMap = SingleClass<OS_MapManager>.Manage.getMapByZ((int)controllRole.headPoint.z);
             currentMap = tempMap;
         }
     }
@@ -202,7 +202,7 @@ public class OS_AIController
         }
     }
 
-    public bool theRoleThatOneselfControls(OS_Snake tempRole)
+    public bool isControlling(OS_Snake tempRole)
     {
         return controllRole.Equals(tempRole);
     }

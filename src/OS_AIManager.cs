@@ -121,7 +121,7 @@ public class OS_AIManager : BaseManage<OS_AIManager>
         Vector3 vector = new Vector3(UnityEngine.Random.Range(-2, 3), 0.1f, (int)distance);
         if (isFront)
         {
-            OS_Map map = SingleClass<OS_MapManager>.Manage.getRobotWhereTheMap((int)distance);
+            OS_Map map = SingleClass<OS_MapManager>.Manage.getMapByZ((int)distance);
             if (map != null)
             {
                 int tempMaxZ = (int)map.transform.position.z + 15;
@@ -157,7 +157,7 @@ public class OS_AIManager : BaseManage<OS_AIManager>
     {
         for (int i = 0; i < aiControllerList.Count; i++)
         {
-            if (aiControllerList[i].theRoleThatOneselfControls(snake))
+            if (aiControllerList[i].isControlling(snake))
             {
                 removeTheControllerInList(aiControllerList[i]);
                 return;

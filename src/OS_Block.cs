@@ -63,7 +63,7 @@ public class OS_Block : OS_MapObj {
 		get { return itemNumber.Equals(1); }
 	}
 
-	protected override void originOfSpecies(OS_MapItemData parameter)
+	protected override void onInit(OS_MapItemData parameter)
 	{
 		// Strength is a percentage of the snake's life, rounded up; for example life 40 and itemHp
 		// 50 gives 20.
@@ -200,7 +200,7 @@ public class OS_Block : OS_MapObj {
 	/// The bomb listener must be removed before pooling, or a reused block would be subscribed
 	/// twice.
 	/// </summary>
-	public override void fallingLeaves()
+	public override void recycle()
     {
 		SingleClass<EventDispatcher>.Manage.RemoveListener<int>(EventKey.BUFF_Bomb, doBomb);
 		OS_BlockPool.Manager.doObjectDie(this);

@@ -79,7 +79,7 @@ public class OS_Food : OS_MapObj
         SingleClass<EventDispatcher>.Manage.AddListener<SkillType,int, bool>(EventKey.UpdateSkillState,updateSkillState);
     }
 
-    protected override void originOfSpecies(OS_MapItemData parameter)
+    protected override void onInit(OS_MapItemData parameter)
     {
         // initialHp must be set before hp and before updateSkillState, because the isDouble setter
         // derives hp from it.
@@ -109,7 +109,7 @@ public class OS_Food : OS_MapObj
     bool isFollow = false;
     void onTheAdsorption(Vector3 targetPos)
     {
-        // Only one pull per piece: isFollow blocks a second coroutine until fallingLeaves clears
+        // Only one pull per piece: isFollow blocks a second coroutine until recycle clears
         // it on return to the pool. The catch box is ±2 on x and ±1 on z.
         if (gameObject.activeSelf&&isFollow==false&&Mathf.Abs(transform.position.x - targetPos.x)<=2f&& Mathf.Abs(transform.position.z - targetPos.z) <= 1f) {
             isFollow = true;
@@ -142,7 +142,7 @@ public class OS_Food : OS_MapObj
         }
     }
 
-    public override void fallingLeaves()
+    public override void recycle()
     {
         isFollow = false;
         OS_FoodPool.Manager.doObjectDie(this);

@@ -20,7 +20,7 @@ public class OS_GameManager : SingletonManage<OS_GameManager> {
 
     private OS_CameraManager cameraManage;
 
-    private bool isCanGetLgAwake;
+    private bool canGetLoginAward;
 
     private GameState _currentState;
     public GameState currentState {
@@ -41,10 +41,10 @@ public class OS_GameManager : SingletonManage<OS_GameManager> {
     /// </summary>
     private void Start() {
         UnityCallSDK.Manager.Init();
-        SingleClass<EventDispatcher>.Manage.AddListener<int>(EventKey.EnterRoom, aNewAdventure);
+        SingleClass<EventDispatcher>.Manage.AddListener<int>(EventKey.EnterRoom, onEnterRoom);
         SingleClass<EventDispatcher>.Manage.AddListener(EventKey.EnterHall, onHall);
-        SingleClass<EventDispatcher>.Manage.AddListener(EventKey.PlayerDie, toLastForALifetime);
-        SingleClass<EventDispatcher>.Manage.AddListener(EventKey.PlayerRevive, bornOfFire);
+        SingleClass<EventDispatcher>.Manage.AddListener(EventKey.PlayerDie, onPlayerDie);
+        SingleClass<EventDispatcher>.Manage.AddListener(EventKey.PlayerRevive, onPlayerRevive);
         SingleClass<EventDispatcher>.Manage.AddListener(EventKey.ArenaSettle, arenaSettle);
         NativeConnect.Connect.callLogin("", onLoginSuccess ,onChange);
         NativeConnect.Connect.addListener("Exit", OnExitGame);
@@ -125,7 +125,7 @@ public class OS_GameManager : SingletonManage<OS_GameManager> {
 
         // The flag is set by the alarm callback, so the login award window appears only after that
         // clock has reported true.
-        if (isCanGetLgAwake) {
+        if (canGetLoginAward) {
             SingleClass<OS_WindowManager>.Manage.createWindow<OS_WLoginAward>(WindowID.LoginAward, (OS_WLoginAward obj) => {
                 obj.showView();
             });
@@ -147,7 +147,7 @@ public class OS_GameManager : SingletonManage<OS_GameManager> {
         SingleClass<EventDispatcher>.Manage.Dispatch(EventKey.SwitchScenery);
     }
 
-    private void aNewAdventure(int index) {
+    private void onEnterRoom(int index) {
 
         SingleClass<OS_EffectsManager>.Manage.reset();
         BaseManage<OS_AIManager>.Manage.reset();
@@ -164,7 +164,7 @@ public class OS_GameManager : SingletonManage<OS_GameManager> {
         tourTime = Time.realtimeSinceStartup;
     }
 
-    private void toLastForALifetime() {
+    private void onPlayerDie() {
         // The revive offer is shown at most once per round and only if a rewarded video is loaded;
         // otherwise the round is settled straight away.
         if (AdMgr.Instance.IsRewardVideoAdLoaded && !isReviveed) {
@@ -176,7 +176,7 @@ public class OS_GameManager : SingletonManage<OS_GameManager> {
         SingleClass<EventDispatcher>.Manage.Dispatch(EventKey.ArenaSettle);
     }
 
-    private void bornOfFire() {
+    private void onPlayerRevive() {
         isReviveed = true;
         BaseManage<OS_MainSnake>.Manage.revive();
         BaseManage<OS_AIManager>.Manage.reset();
@@ -211,12 +211,12 @@ public class OS_GameManager : SingletonManage<OS_GameManager> {
 
     public void addLoginAlarmClock() {
         // Cleared until the new clock reports, so the window stays closed once the last gift is signed.
-        isCanGetLgAwake = false;
+        canGetLoginAward = false;
         // Award ids 0 to 6 cover the seven daily gifts; after the last one no clock is added.
         if (SingleClass<OS_User>.Manage.loginAwardId <= 6)
         {
             BaseManage<TimeManager>.Manage.addAlarmClock(TimeManager.AlarmClockType.SevenDaysgift, SingleClass<OS_User>.Manage.loginAwardTime, (bool isTure, string second)=> {
-                isCanGetLgAwake = isTure;
+                canGetLoginAward = isTure;
             });
         }
     }

@@ -10,7 +10,7 @@ public class OS_Hinder : OS_MapObj
         removeFromTheMap();
     }
 
-    public override void fallingLeaves()
+    public override void recycle()
     {
         OS_HinderPool.Manager.doObjectDie(this);
     }

@@ -3,7 +3,7 @@ using UnityEngine;
 public class OS_Hole : OS_MapObj
 {
     bool playerDrop;
-    protected override void originOfSpecies(OS_MapItemData parameter)
+    protected override void onInit(OS_MapItemData parameter)
     {
         // Reset on every spawn, because pooled holes keep their fields.
         playerDrop = false;
@@ -39,7 +39,7 @@ public class OS_Hole : OS_MapObj
         }
     }
 
-    public override void fallingLeaves()
+    public override void recycle()
     {
         OS_HolePool.Manager.doObjectDie(this);
     }

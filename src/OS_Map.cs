@@ -64,40 +64,40 @@ public class OS_Map : ObjectManageItem
         }
         OS_MapObj mapObj = mapObjList[mapObjList.Count-1];
         mapObj.transform.SetParent(transform);
-        // enterTheDragon is passed as the callback a piece uses to remove itself from this map.
-        mapObj.init(parameter,mirror, enterTheDragon);
+        // onRemoveMapObj is passed as the callback a piece uses to remove itself from this map.
+        mapObj.init(parameter,mirror, onRemoveMapObj);
     }
 
-    public void lastResort()
+    public void recycleAll()
     {
         // Walks backwards because each call removes from mapObjList.
         for (int i = mapObjList.Count-1; i >= 0; i--)
         {
-            purchaseOfTheResurrection(mapObjList[i]);
+            recycleMapObj(mapObjList[i]);
         }
-        fallingLeaves();
+        recycle();
     }
 
-    void enterTheDragon(OS_MapObj mapObj)
+    void onRemoveMapObj(OS_MapObj mapObj)
     {
         if (mapObjList.Contains(mapObj))
         {
-            purchaseOfTheResurrection(mapObj);
+            recycleMapObj(mapObj);
         }
     }
 
-    void purchaseOfTheResurrection(OS_MapObj mapObj)
+    void recycleMapObj(OS_MapObj mapObj)
     {
         // The Contains check makes a second release of the same piece do nothing, so it is never
         // returned to its pool twice.
         if (mapObjList.Contains(mapObj))
         {
             mapObjList.Remove(mapObj);
-            mapObj.fallingLeaves();
+            mapObj.recycle();
         }
     }
 
-    public override void fallingLeaves()
+    public override void recycle()
     {
         OS_MapPool.Manager.doObjectDie(this);
     }

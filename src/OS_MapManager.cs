@@ -22,7 +22,7 @@ public class OS_MapManager : SingleClass<OS_MapManager>
         mapDic = new Dictionary<int, OS_Map>();
         bonusMapList = new List<OS_Map>();
 
-        EventDispatcher.Manage.AddListener<Vector3>(EventKey.PlayerMove, burnBridge);
+        EventDispatcher.Manage.AddListener<Vector3>(EventKey.PlayerMove, onPlayerMove);
         EventDispatcher.Manage.AddListener(EventKey.ClearBonusLevel, clearBonusLevel);
     }
 
@@ -46,7 +46,7 @@ public class OS_MapManager : SingleClass<OS_MapManager>
         mapDataId = Mathf.Clamp(mapDataId, 1, DataManage.Manage.getTable<MapData>().table.Count);
         OS_Map map = creationMap(mapDataId);
         map.mapId = creatMapSum;
-        // Segment n sits at z = n*16 under key n, which getRobotWhereTheMap relies on.
+        // Segment n sits at z = n*16 under key n, which getMapByZ relies on.
         map.transform.localPosition = new Vector3(0, 0, creatMapSum * 16);
         mapDic.Add(creatMapSum, map);
         creatMapSum++;
@@ -78,7 +78,7 @@ public class OS_MapManager : SingleClass<OS_MapManager>
     {
         while (bonusMapList.Count > 0)
         {
-            bonusMapList[0].lastResort();
+            bonusMapList[0].recycleAll();
             bonusMapList.RemoveAt(0);
         }
         isBonusLevel = false;
@@ -101,7 +101,7 @@ public class OS_MapManager : SingleClass<OS_MapManager>
         return map;
     }
 
-    private void burnBridge(Vector3 mainPos)
+    private void onPlayerMove(Vector3 mainPos)
     {
         if (!mapDic.ContainsKey(inTheMapId) || isBonusLevel)
         {
@@ -141,13 +141,13 @@ public class OS_MapManager : SingleClass<OS_MapManager>
     {
         if (mapDic.ContainsKey(tempId))
         {
-            mapDic[tempId].lastResort();
+            mapDic[tempId].recycleAll();
             mapDic[tempId] = null;
             mapDic.Remove(tempId);
         }
     }
 
-    public OS_Map getRobotWhereTheMap(int posZ)
+    public OS_Map getMapByZ(int posZ)
     {
         // Integer division with a +2 shift, so z from 14 to 29 maps to segment 1. Returns null for
         // segments not loaded.

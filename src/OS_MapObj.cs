@@ -76,10 +76,10 @@ public class OS_MapObj : ObjectManageItem
         transform.localPosition = pos;
         this.removeCallBack = removeCallBack;
         // The subclass hook runs last, after type, score and position are set.
-        originOfSpecies(parameter);
+        onInit(parameter);
     }
 
-    protected virtual void originOfSpecies(OS_MapItemData parameter)
+    protected virtual void onInit(OS_MapItemData parameter)
     {
     }
 

@@ -17,7 +17,7 @@ public class OS_Portal : OS_MapObj
         }
     }
 
-    public override void fallingLeaves()
+    public override void recycle()
     {
         OS_PortalPool.Manager.doObjectDie(this);
     }

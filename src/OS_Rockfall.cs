@@ -11,7 +11,7 @@ public class OS_Rockfall : OS_MapObj
             if (_rock==null)
             {
                 _rock = transform.Find("Rock");
-                // The listeners are attached on the first access to rock, which originOfSpecies
+                // The listeners are attached on the first access to rock, which onInit
                 // makes on every spawn, so the wiring is done once for the life of the object.
                 _rock.gameObject.AddComponent<ColliderEvent>().onColliderTriggerEnter.AddListener(onTriggerEnter);
                 transform.Find("Quad").gameObject.AddComponent<ColliderEvent>().onColliderTriggerEnter.AddListener(onSnakeEnter);
@@ -49,7 +49,7 @@ public class OS_Rockfall : OS_MapObj
     float fallTime;
     bool isDetection;
     bool isHit;
-    protected override void originOfSpecies(OS_MapItemData parameter)
+    protected override void onInit(OS_MapItemData parameter)
     {
         // Data times are in steps of 0.05 s, so a fallTime of 20 gives 1 second.
         fallTime = parameter.fallTime * 0.05f;
@@ -103,7 +103,7 @@ public class OS_Rockfall : OS_MapObj
         }
     }
 
-    public override void fallingLeaves()
+    public override void recycle()
     {
         OS_RockfallPool.Manager.doObjectDie(this);
     }

@@ -195,7 +195,7 @@ public class OS_Snake : ObjectManageItem
             switch (_snakeState)
             {
                 case SnakeState.Die:
-                    fallingLeaves();
+                    recycle();
                     trail.closeTheTrail();
                     isFastSpeed = false;
                     break;
@@ -737,7 +737,7 @@ public class OS_Snake : ObjectManageItem
         if (nodeList.Contains(node))
         {
             nodeList.Remove(node);
-            node.fallingLeaves();
+            node.recycle();
         }
     }
 
@@ -756,7 +756,7 @@ public class OS_Snake : ObjectManageItem
         }
         else
         {
-            // Zero life always ends in death, which runs fallingLeaves through the state setter.
+            // Zero life always ends in death, which runs recycle through the state setter.
             snakeState = SnakeState.Die;
         }
     }
@@ -846,7 +846,7 @@ public class OS_Snake : ObjectManageItem
     }
 
     //掉落自己的叶子
-    public override void fallingLeaves()
+    public override void recycle()
     {
         if (isAiControll)
         {

@@ -158,7 +158,7 @@ public class OS_SnakeNode : ObjectManageItem
         sc.enabled = state;
     }
 
-    public override void fallingLeaves()
+    public override void recycle()
     {
         OS_SnakeNodePool.Manager.doObjectDie(this);
     }

@@ -44,7 +44,7 @@ public class OS_SpikeWeed : OS_MapObj
         }
     }
 
-    protected override void originOfSpecies(OS_MapItemData parameter)
+    protected override void onInit(OS_MapItemData parameter)
     {
         // A fixed negative score, whatever the row data.
         score = -1000;
@@ -105,7 +105,7 @@ public class OS_SpikeWeed : OS_MapObj
         }
     }
 
-    public override void fallingLeaves()
+    public override void recycle()
     {
         OS_SpikeWeedPool.Manager.doObjectDie(this);
     }

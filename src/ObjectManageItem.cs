@@ -8,5 +8,5 @@ public class ObjectManageItem : MonoBehaviour
     /// </summary>
     [HideInInspector]
     public int itemType = 0;
-    public virtual void fallingLeaves() { }
+    public virtual void recycle() { }
 }
