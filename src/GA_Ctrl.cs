@@ -38,7 +38,7 @@ public class GA_Ctrl
     /// <summary>
     /// The category is fixed and the agility value goes in the action slot.
     /// </summary>
-    public static void click_Agillity(string agilityValue) 
+    public static void click_Agility(string agilityValue) 
     {
         Connect.postEvent("Agillity", agilityValue, "use");
     }
@@ -165,7 +165,7 @@ public class GA_Ctrl
         Connect.postEvent("SettlementScreen", "Click", "GoHomeClick");
     }
 
-    public static void JieSuan_RestarClick()
+    public static void JieSuan_RestartClick()
     {
         Connect.postEvent("SettlementScreen", "Click", "RestarClick");
     }
@@ -208,9 +208,9 @@ public class GA_Ctrl
         Connect.postEvent("EnterGame", "Fist", "1");
     }
 
-    public static void MaxScore(int maxSocore) 
+    public static void MaxScore(int maxScore) 
     {
-        Connect.postEvent("Score", "MaxSocore", maxSocore + "");
+        Connect.postEvent("Score", "MaxSocore", maxScore + "");
     }
 
     public static void Level(int level, bool state)

@@ -7,7 +7,7 @@ using System;
 /// </summary>
 public class OS_AIController
 {
-    private OS_Snake controllRole;
+    private OS_Snake controlledRole;
     public RobotType robotType;
     private Vector3 direction;
     private List<Vector3> targetPointList
@@ -33,9 +33,9 @@ public class OS_AIController
     {
         get
         {
-            if (controllRole != null)
+            if (controlledRole != null)
             {
-                return !controllRole.snakeState.Equals(SnakeState.Die);
+                return !controlledRole.snakeState.Equals(SnakeState.Die);
             }
             else return false;
         }
@@ -46,7 +46,7 @@ public class OS_AIController
         {
             // A new map is needed when there is none yet or the head has left the map's z range,
             // min - 1 to min + 15.
-            return currentMap == null || controllRole.headPoint.z > mapMaxZ || controllRole.headPoint.z < mapMinZ;
+            return currentMap == null || controlledRole.headPoint.z > mapMaxZ || controlledRole.headPoint.z < mapMinZ;
         }
     }
     private OS_Map _currentMap;
@@ -75,14 +75,14 @@ public class OS_AIController
         {
             // The rival is dropped when its tail is more than 40 ahead of the player's head or
             // more than 20 behind the player's tail.
-            return controllRole.tailPoint.z - BaseManage<OS_MainSnake>.Manage.headPoint.z > maxSpace ||
-                BaseManage<OS_MainSnake>.Manage.tailPoint.z - controllRole.tailPoint.z > minSpace;
+            return controlledRole.tailPoint.z - BaseManage<OS_MainSnake>.Manage.headPoint.z > maxSpace ||
+                BaseManage<OS_MainSnake>.Manage.tailPoint.z - controlledRole.tailPoint.z > minSpace;
         }
     }
 
     public void init(OS_Snake snake, RobotType robotType, float fSpeed)
     {
-        controllRole = snake;
+        controlledRole = snake;
         this.robotType = robotType;
         currentMap = null;
         targetPointList.Clear();
@@ -93,7 +93,7 @@ public class OS_AIController
     {
         if (isGetNewMap)
         {
-            OS_Map tempMap = SingleClass<OS_MapManager>.Manage.getMapByZ((int)controllRole.headPoint.z);
+            OS_Map tempMap = SingleClass<OS_MapManager>.Manage.getMapByZ((int)controlledRole.headPoint.z);
             currentMap = tempMap;
         }
     }
@@ -105,7 +105,7 @@ public class OS_AIController
         // scores its object's score.
         for (int tempZ = mapMinZ; tempZ < mapMaxZ; tempZ++)
         {
-            Vector3 tempV = new Vector3(controllRole.headPoint.x, 0, 0);
+            Vector3 tempV = new Vector3(controlledRole.headPoint.x, 0, 0);
             List<OS_MapObj> mapObjAry = currentMap.mapObjList.FindAll(a => a.transform.position.z.Equals(tempZ) && !a.objType.Equals(MapObjType.Food));
             if (mapObjAry.Count > 0)
             {
@@ -123,7 +123,7 @@ public class OS_AIController
                         }
                         else
                         {
-                            temp2 = 5000 - Vector3.Distance(controllRole.headPoint, tempStartPos);
+                            temp2 = 5000 - Vector3.Distance(controlledRole.headPoint, tempStartPos);
                         }
                     }
                     else
@@ -148,13 +148,13 @@ public class OS_AIController
         List<Vector3> tempAry = new List<Vector3>();
         // Looks at the next row only; a single block it can beat with its life is taken outright,
         // otherwise empty lanes get random high scores.
-        int nextZ = (int)controllRole.headPoint.z + 1;
+        int nextZ = (int)controlledRole.headPoint.z + 1;
         Vector3 tempV = new Vector3(UnityEngine.Random.Range(-2, 3), 0, nextZ);
         List<OS_MapObj> mapObjAry = currentMap.mapObjList.FindAll(a => a.transform.position.z.Equals(nextZ));
         if (mapObjAry.Count > 0)
         {
             OS_MapObj blockObj = mapObjAry.Find(b => b.objType.Equals(MapObjType.Block) && b.itemNumber.Equals(1));
-            if (blockObj != null && blockObj.hp < controllRole.snakeLife)
+            if (blockObj != null && blockObj.hp < controlledRole.snakeLife)
             {
                 tempV = blockObj.transform.position;
             }
@@ -204,15 +204,15 @@ public class OS_AIController
 
     public bool isControlling(OS_Snake tempRole)
     {
-        return controllRole.Equals(tempRole);
+        return controlledRole.Equals(tempRole);
     }
 
     public void clearRole()
     {
-        if (controllRole != null)
+        if (controlledRole != null)
         {
-            controllRole.robotSetToDie();
-            controllRole = null;
+            controlledRole.robotSetToDie();
+            controlledRole = null;
         }
     }
 
@@ -232,7 +232,7 @@ public class OS_AIController
             }
             while (targetPointList.Count > 0)
             {
-                if (controllRole.headPoint.z > targetPointList[0].z)
+                if (controlledRole.headPoint.z > targetPointList[0].z)
                 {
                     targetPointList.RemoveAt(0);
                 }
@@ -240,7 +240,7 @@ public class OS_AIController
                 {
                     // Steering grows with the robot type: Simple steers x1, Hard x3 if the enum
                     // values run 0..2.
-                    direction.x = (targetPointList[0].x - controllRole.headPoint.x) * ((int)robotType + 1);
+                    direction.x = (targetPointList[0].x - controlledRole.headPoint.x) * ((int)robotType + 1);
                     break;
                 }
             }
@@ -251,7 +251,7 @@ public class OS_AIController
     {
         if (canRun)
         {
-            controllRole.snakeMovement(direction);
+            controlledRole.snakeMovement(direction);
             // Sideways steering is applied for one physics step only; doThinking sets it again.
             direction.x = 0;
         }

@@ -63,23 +63,23 @@ public class OS_AIManager : BaseManage<OS_AIManager>
         bool isFront = UnityEngine.Random.value > 0.3f;
         OS_Snake snake = OS_SnakePool.Manager.createObject(0);
         snake.initSnake(getRobotSkin(type), getRobotStartPoint(isFront), getRobotInitialLife(isFront), true);
-        OS_AIController controll = createController();
-        controll.init(snake, type, getRobotFspeed(isFront));
-        aiControllerList.Add(controll);
+        OS_AIController controller = createController();
+        controller.init(snake, type, getRobotFspeed(isFront));
+        aiControllerList.Add(controller);
     }
 
     private OS_AIController createController()
     {
-        OS_AIController controll;
+        OS_AIController controller;
         if (aiControllerQueue.Count > 0)
         {
-            controll = aiControllerQueue.Dequeue();
+            controller = aiControllerQueue.Dequeue();
         }
         else
         {
-            controll = new OS_AIController();
+            controller = new OS_AIController();
         }
-        return controll;
+        return controller;
     }
 
     /// <summary>
@@ -165,13 +165,13 @@ public class OS_AIManager : BaseManage<OS_AIManager>
         }
     }
 
-    private void removeTheControllerInList(OS_AIController controll)
+    private void removeTheControllerInList(OS_AIController controller)
     {
-        if (aiControllerList.Contains(controll))
+        if (aiControllerList.Contains(controller))
         {
-            controll.clearRole();
-            aiControllerList.Remove(controll);
-            aiControllerQueue.Enqueue(controll);
+            controller.clearRole();
+            aiControllerList.Remove(controller);
+            aiControllerQueue.Enqueue(controller);
         }
         // Each removal restarts the spawn delay, so the next rival waits 10 to 19 seconds.
         if (runAI)

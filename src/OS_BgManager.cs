@@ -32,7 +32,7 @@ public class OS_BgManager : MonoBehaviour {
 
         private Dictionary<int, Sprite> spriteDic;
 
-        private float nextCreatTime;
+        private float nextCreateTime;
 
 
         /// <summary>
@@ -59,8 +59,8 @@ public class OS_BgManager : MonoBehaviour {
                 // Real time since startup is used for spawning, while items move by
                 // Time.deltaTime, so a change to timeScale alters the fall speed but not the spawn
                 // rate.
-                if (Time.realtimeSinceStartup > nextCreatTime) {
-                    nextCreatTime = Time.realtimeSinceStartup + spaceTime;
+                if (Time.realtimeSinceStartup > nextCreateTime) {
+                    nextCreateTime = Time.realtimeSinceStartup + spaceTime;
                     createItem();
                 }
                 // The index loop re-reads Count every pass, because doMove can remove the current

@@ -39,10 +39,10 @@ public class OS_Effects : ObjectManageItem {
 	/// </summary>
 	public void setMaterial(int materialId)
 	{
-		Material meral = SingleClass<OS_BlockMaterial>.Manage.getBlockMaterial(materialId);
+		Material material = SingleClass<OS_BlockMaterial>.Manage.getBlockMaterial(materialId);
 		for (int i = 0; i < mrAry.Length; i++)
 		{
-			mrAry[i].sharedMaterial = meral;
+			mrAry[i].sharedMaterial = material;
 		}
 	}
 }

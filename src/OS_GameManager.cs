@@ -34,7 +34,7 @@ public class OS_GameManager : SingletonManage<OS_GameManager> {
 
     private float tourTime;
 
-    private bool isReviveed;
+    private bool isRevived;
 
     /// <summary>
     /// Login runs first; the game itself is built only after the user data has loaded.
@@ -167,7 +167,7 @@ public class OS_GameManager : SingletonManage<OS_GameManager> {
     private void onPlayerDie() {
         // The revive offer is shown at most once per round and only if a rewarded video is loaded;
         // otherwise the round is settled straight away.
-        if (AdMgr.Instance.IsRewardVideoAdLoaded && !isReviveed) {
+        if (AdMgr.Instance.IsRewardVideoAdLoaded && !isRevived) {
             SingleClass<OS_WindowManager>.Manage.createWindow<OS_WRevive>(WindowID.Revive, (OS_WRevive obj) => {
                 obj.showView_Revive();
             });
@@ -177,16 +177,16 @@ public class OS_GameManager : SingletonManage<OS_GameManager> {
     }
 
     private void onPlayerRevive() {
-        isReviveed = true;
+        isRevived = true;
         BaseManage<OS_MainSnake>.Manage.revive();
         BaseManage<OS_AIManager>.Manage.reset();
     }
 
     /// <summary>
-    /// isReviveed is cleared here, so the next round can offer a revive again.
+    /// isRevived is cleared here, so the next round can offer a revive again.
     /// </summary>
     private void arenaSettle() {
-        isReviveed = false;
+        isRevived = false;
         int useScore = BaseManage<OS_MainSnake>.Manage.playerScore;
         // The coin reward is 8% of the score, rounded down, so 1,250 points gives 100 coins.
         int gold = Mathf.FloorToInt(useScore * 0.08f);
@@ -215,8 +215,8 @@ public class OS_GameManager : SingletonManage<OS_GameManager> {
         // Award ids 0 to 6 cover the seven daily gifts; after the last one no clock is added.
         if (SingleClass<OS_User>.Manage.loginAwardId <= 6)
         {
-            BaseManage<TimeManager>.Manage.addAlarmClock(TimeManager.AlarmClockType.SevenDaysgift, SingleClass<OS_User>.Manage.loginAwardTime, (bool isTure, string second)=> {
-                canGetLoginAward = isTure;
+            BaseManage<TimeManager>.Manage.addAlarmClock(TimeManager.AlarmClockType.SevenDaysgift, SingleClass<OS_User>.Manage.loginAwardTime, (bool isDue, string hhmmss)=> {
+                canGetLoginAward = isDue;
             });
         }
     }

@@ -23,7 +23,7 @@ public class OS_Hole : OS_MapObj
                 OS_Snake snake = collider.GetComponentInParent<OS_Snake>();
                 // The player's head triggers the drop only once per spawned hole; AI snakes are
                 // not limited.
-                if (snake.isAiControll==false)
+                if (snake.isAiControlled==false)
                 {
                     if (playerDrop==false)
                     {

@@ -97,7 +97,7 @@ public class OS_MainSnake : BaseManage<OS_MainSnake>
         EventDispatcher.Manage.AddListener<Vector3>(EventKey.UpdatePlayerDiePoint, upDatePlayerDiePoint);
         EventDispatcher.Manage.AddListener<int>(EventKey.UpdatePlayerScore, updatePlayerScore);
         EventDispatcher.Manage.AddListener<int>(EventKey.UpdateTaskMaxLife, updateMaxLife);
-        EventDispatcher.Manage.AddListener(EventKey.UpdateTaskAwakenAmount, updatewakenAmount);
+        EventDispatcher.Manage.AddListener(EventKey.UpdateTaskAwakenAmount, updateAwakenAmount);
         EventDispatcher.Manage.AddListener(EventKey.UpdateTaskCrashCube, updateCrashCube);
         EventDispatcher.Manage.AddListener(EventKey.UpdateTaskCrashCubeOnAwaken, updateCrashCubeOnAwaken);
         EventDispatcher.Manage.AddListener<SkillType, int, bool>(EventKey.UpdateSkillState, updateSkillState);
@@ -166,15 +166,15 @@ public class OS_MainSnake : BaseManage<OS_MainSnake>
         pickMagnetCount = 0;
     }
 
-    private void updatewakenAmount()
+    private void updateAwakenAmount()
     {
         task_AwakenAmount++;
     }
 
-    private void updateMaxLife(int currentLift)
+    private void updateMaxLife(int currentLife)
     {
         // Keeps the highest length seen.
-        task_MaxLife = task_MaxLife < currentLift ? currentLift : task_MaxLife;
+        task_MaxLife = task_MaxLife < currentLife ? currentLife : task_MaxLife;
     }
 
     private void updateCrashCube()

@@ -11,8 +11,8 @@ public class OS_MapManager : SingleClass<OS_MapManager>
     private Dictionary<int, OS_Map> mapDic;
     private int mapDataId = 1;
     private int initialCount = 3;
-    private int creatMapSum;
-    private int inTheMapId;
+    private int createdMapCount;
+    private int oldestMapId;
     private float cleanSpace = 25;
     private List<OS_Map> bonusMapList;
     private bool isBonusLevel;
@@ -29,8 +29,8 @@ public class OS_MapManager : SingleClass<OS_MapManager>
     public void resetMap()
     {
         mapDataId = 1;
-        inTheMapId = 0;
-        creatMapSum = 0;
+        oldestMapId = 0;
+        createdMapCount = 0;
 
         clearMap();
 
@@ -45,14 +45,14 @@ public class OS_MapManager : SingleClass<OS_MapManager>
         //DataManage.Manage.getTable<MapData>().table.Count 关卡表数据条数
         mapDataId = Mathf.Clamp(mapDataId, 1, DataManage.Manage.getTable<MapData>().table.Count);
         OS_Map map = creationMap(mapDataId);
-        map.mapId = creatMapSum;
+        map.mapId = createdMapCount;
         // Segment n sits at z = n*16 under key n, which getMapByZ relies on.
-        map.transform.localPosition = new Vector3(0, 0, creatMapSum * 16);
-        mapDic.Add(creatMapSum, map);
-        creatMapSum++;
+        map.transform.localPosition = new Vector3(0, 0, createdMapCount * 16);
+        mapDic.Add(createdMapCount, map);
+        createdMapCount++;
         // Moves to the next table row once the total built reaches this row's order, so order acts
         // as a running segment count.
-        if (creatMapSum >= map.order) { mapDataId++; }
+        if (createdMapCount >= map.order) { mapDataId++; }
         //微调道具信息
         OS_PropManager.Manage.updateTheProp(map);
     }
@@ -103,16 +103,16 @@ public class OS_MapManager : SingleClass<OS_MapManager>
 
     private void onPlayerMove(Vector3 mainPos)
     {
-        if (!mapDic.ContainsKey(inTheMapId) || isBonusLevel)
+        if (!mapDic.ContainsKey(oldestMapId) || isBonusLevel)
         {
             return;
         }
         // Once the player is more than 25 units past the oldest segment's start, that segment is
         // recycled and one more is added ahead.
-        if (mainPos.z - mapDic[inTheMapId].transform.position.z > cleanSpace)
+        if (mainPos.z - mapDic[oldestMapId].transform.position.z > cleanSpace)
         {
-            removeMapOnDic(inTheMapId);
-            inTheMapId++;
+            removeMapOnDic(oldestMapId);
+            oldestMapId++;
             creationCommonMap();
         }
     }

@@ -53,25 +53,25 @@ public class OS_PropManager : SingleClass<OS_PropManager>
     {
         if (OS_GameManager.Interface.currentState.Equals(GameState.Room))
         {
-            float timeInitital = Time.realtimeSinceStartup - initialTime;
-            if (UnityEngine.Random.Range(0, 100) > 30 && timeInitital > 5)
+            float elapsedTime = Time.realtimeSinceStartup - initialTime;
+            if (UnityEngine.Random.Range(0, 100) > 30 && elapsedTime > 5)
             {
                 int count = 1;
                 // After two minutes, a quarter of drops add a second prop, and the bomb share
                 // rises from 50% to 60%.
-                if (timeInitital>120 && UnityEngine.Random.Range(0,100) < 25)
+                if (elapsedTime>120 && UnityEngine.Random.Range(0,100) < 25)
                 {
                     count++;
                 }
                 // z spans from one before the segment start to 14 past it (the max is exclusive),
                 // and x spans -2 to 2.
-                int xShieldingDistance = (int)map.transform.position.z + 15;
-                int bShieldingDistance = (int)map.transform.position.z - 1;
+                int maxZ = (int)map.transform.position.z + 15;
+                int minZ = (int)map.transform.position.z - 1;
                 for (int i = 0; i < count; i++)
                 {
-                    int bombRate = timeInitital > 120 ? 60 : 50;
+                    int bombRate = elapsedTime > 120 ? 60 : 50;
                     PropType tempPropType = UnityEngine.Random.Range(0, 100) < bombRate ? PropType.Bomb : PropType.Magnet;
-                    Vector3 tempPos = getRandomPos(bShieldingDistance, xShieldingDistance, map.mapObjList);
+                    Vector3 tempPos = getRandomPos(minZ, maxZ, map.mapObjList);
 
                     createNewProp(tempPropType, tempPos);
                 }

@@ -42,10 +42,10 @@ public class OS_Skill : MonoBehaviour
         }
     }
 
-    public void setSkillState(bool isTure)
+    public void setSkillState(bool isAvailable)
     {
         // The shade covers the icon while the skill is unavailable.
-        shadeGo.SetActive(!isTure);
+        shadeGo.SetActive(!isAvailable);
     }
 
     void btnCallBack_Skill()

@@ -60,8 +60,8 @@ public class OS_SkinLottery : MonoBehaviour {
         lotteryText = transform.Find("Center/Bg/LotteryBtn/gold").GetComponent<Text>();
         marquee = transform.Find("Center/Bg/Marquee").gameObject;
         getSkinObj = transform.Find("Center/Bg/GetSkin").gameObject;
-        transform.Find("Center/Bg/LotteryBtn").GetComponent<Button>().onClick.AddListener(btnCallBack_Lotter);
-        transform.Find("Center/Bg/CloseBtn").GetComponent<Button>().onClick.AddListener(btnCallBacl_Close);
+        transform.Find("Center/Bg/LotteryBtn").GetComponent<Button>().onClick.AddListener(btnCallBack_Lottery);
+        transform.Find("Center/Bg/CloseBtn").GetComponent<Button>().onClick.AddListener(btnCallBack_Close);
     }
 
     /// <summary>
@@ -92,13 +92,13 @@ public class OS_SkinLottery : MonoBehaviour {
     /// Both buttons are ignored while the wheel spins, so a new draw or closing cannot cut into the
     /// animation.
     /// </summary>
-    private void btnCallBack_Lotter() {
+    private void btnCallBack_Lottery() {
         if (!isTurn && lotteryCallBack != null) {
             lotteryCallBack();
         }
     }
 
-    private void btnCallBacl_Close() {
+    private void btnCallBack_Close() {
         if (!isTurn) {
             gameObject.SetActive(false);
         }

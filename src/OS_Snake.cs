@@ -9,16 +9,16 @@ using UnityEngine;
 /// </summary>
 public class OS_Snake : ObjectManageItem
 {
-    TextMesh _liftTexture;
-    TextMesh liftTexture
+    TextMesh _lifeText;
+    TextMesh lifeText
     {
         get
         {
-            if (_liftTexture == null)
+            if (_lifeText == null)
             {
-                _liftTexture = transform.Find("Lift").GetComponent<TextMesh>();
+                _lifeText = transform.Find("Lift").GetComponent<TextMesh>();
             }
-            return _liftTexture;
+            return _lifeText;
         }
     }
 
@@ -62,7 +62,7 @@ public class OS_Snake : ObjectManageItem
         {
             // AI snakes never toggle the shared speed effect, and repeated values are ignored so
             // the effect is switched only on a real change.
-            if (isAiControll || _isFastSpeed.Equals(value)) return;
+            if (isAiControlled || _isFastSpeed.Equals(value)) return;
             _isFastSpeed = value;
             OS_SnakeSurprises.Manage.setSurprisesActive(_isFastSpeed);
         }
@@ -110,17 +110,17 @@ public class OS_Snake : ObjectManageItem
 
     float spurtTime;
 
-    int _snakeLift;
+    int _snakeLife;
     public int snakeLife
     {
         get
         {
-            return _snakeLift;
+            return _snakeLife;
         }
         private set
         {
-            _snakeLift = value;
-            liftTexture.text = _snakeLift.ToString();
+            _snakeLife = value;
+            lifeText.text = _snakeLife.ToString();
         }
     }
 
@@ -167,16 +167,16 @@ public class OS_Snake : ObjectManageItem
         }
     }
 
-    bool _isAiControll = true;
-    public bool isAiControll
+    bool _isAiControlled = true;
+    public bool isAiControlled
     {
         get
         {
-            return _isAiControll;
+            return _isAiControlled;
         }
         set
         {
-            _isAiControll = value;
+            _isAiControlled = value;
         }
     }
 
@@ -256,7 +256,7 @@ public class OS_Snake : ObjectManageItem
 
     public void initSnake(int skinId, Vector3 point, int initialLife, bool isAI = true)
     {
-        isAiControll = isAI;
+        isAiControlled = isAI;
         init(skinId, point, initialLife);
     }
 
@@ -310,7 +310,7 @@ public class OS_Snake : ObjectManageItem
             nodeList[0].doMovement(direction);
         }
 
-        liftTexture.transform.position = new Vector3(headPoint.x, headPoint.y + 0.5f, headPoint.z);
+        lifeText.transform.position = new Vector3(headPoint.x, headPoint.y + 0.5f, headPoint.z);
 
         // Speed above 7 on z counts as fast, including the spurt speed of 10.
         isFastSpeed = direction.z > 7;
@@ -378,7 +378,7 @@ public class OS_Snake : ObjectManageItem
             }
         }
 
-        if (!isAiControll && !isFallIntoTheAbyss && !isEnterPortal)
+        if (!isAiControlled && !isFallIntoTheAbyss && !isEnterPortal)
         {
             EventDispatcher.Manage.Dispatch<Vector3>(EventKey.PlayerMove, headPoint);
         }
@@ -400,7 +400,7 @@ public class OS_Snake : ObjectManageItem
     //碰撞食物
     public void collisionOfTheFood(int addHp)
     {
-        if (!isAiControll)
+        if (!isAiControlled)
         {
             EventDispatcher.Manage.Dispatch<int>(EventKey.FlyWord, addHp);
             EventDispatcher.Manage.Dispatch<int>(EventKey.UpDateEnergy, 5);
@@ -422,7 +422,7 @@ public class OS_Snake : ObjectManageItem
         // Only a block that is destroyed by this hit and has the god buff triggers a spurt.
         bool bAwaken = tBool && block.godBUFF;
 
-        if (tBool && !isAiControll)
+        if (tBool && !isAiControlled)
         {
             SoundManager.Manage.playEffectById((int)SoundClip.Broken);
             SingleClass<VibratorManager>.Manage.playVibrator();
@@ -434,7 +434,7 @@ public class OS_Snake : ObjectManageItem
             }
         }
 
-        if (!isAiControll)
+        if (!isAiControlled)
         {
             EventDispatcher.Manage.Dispatch<int>(EventKey.UpdatePlayerScore, burnHp);
         }
@@ -536,7 +536,7 @@ public class OS_Snake : ObjectManageItem
     //碰撞磁铁
     public void collisionOfTheMagnet()
     {
-        if (!isAiControll)
+        if (!isAiControlled)
         {
             if (!snakeState.Equals(SnakeState.Giant))
             {
@@ -570,7 +570,7 @@ public class OS_Snake : ObjectManageItem
     //碰撞到炸弹
     public void collisionOfTheBomb()
     {
-        if (!isAiControll)
+        if (!isAiControlled)
         {
             EventDispatcher.Manage.Dispatch<int>(EventKey.BUFF_Bomb, (int)headPoint.z);
             EventDispatcher.Manage.Dispatch(EventKey.Pick_Bomb);
@@ -581,7 +581,7 @@ public class OS_Snake : ObjectManageItem
     //碰撞到传送门
     public void collisionOfThePortal()
     {
-        if (!isAiControll && !isEnterPortal)
+        if (!isAiControlled && !isEnterPortal)
         {
             if (inTheBonusLevel)
             {
@@ -611,7 +611,7 @@ public class OS_Snake : ObjectManageItem
 
     IEnumerator switchTheLevel(Vector3 point)
     {
-        liftTexture.gameObject.SetActive(false);
+        lifeText.gameObject.SetActive(false);
         isEnterPortal = true;
         // Waits as long as the body takes to pass at the forward speed, with a minimum of 0.5 s, so
         // the body can file into the portal before everything is moved.
@@ -625,7 +625,7 @@ public class OS_Snake : ObjectManageItem
             node.transform.position = point;
             node.setNodeActive(true);
         });
-        liftTexture.gameObject.SetActive(true);
+        lifeText.gameObject.SetActive(true);
         isEnterPortal = false;
         inTheBonusLevel = !inTheBonusLevel;
         EventDispatcher.Manage.Dispatch(EventKey.ResetCameraPos);
@@ -639,7 +639,7 @@ public class OS_Snake : ObjectManageItem
     public void addLife(int newLife)
     {
         snakeLife += newLife;
-        if (!isAiControll)
+        if (!isAiControlled)
         {
             EventDispatcher.Manage.Dispatch<int>(EventKey.UpdateTaskMaxLife, snakeLife);
         }
@@ -691,7 +691,7 @@ public class OS_Snake : ObjectManageItem
         {
             OS_SnakeNode node = nodeList[removeIndex];
 
-            removeNodeFormTheList(node);
+            removeNodeFromTheList(node);
 
             //蛇的头部掉落后需要做处理
             if (node.nodeState.Equals(SnakeNodeState.Head))
@@ -703,8 +703,8 @@ public class OS_Snake : ObjectManageItem
                 if (nodeList.Count > 0)
                 {
                     var point = headPoint;
-                    var diference = deathPoint - point;
-                    var direction = diference.normalized;
+                    var difference = deathPoint - point;
+                    var direction = difference.normalized;
                     var pointNum = 0;
                     // pointNum stops at the last point still ahead of the new head along the
                     // direction toward the dead head.
@@ -732,7 +732,7 @@ public class OS_Snake : ObjectManageItem
     }
 
     //安全清除节点
-    void removeNodeFormTheList(OS_SnakeNode node)
+    void removeNodeFromTheList(OS_SnakeNode node)
     {
         if (nodeList.Contains(node))
         {
@@ -771,7 +771,7 @@ public class OS_Snake : ObjectManageItem
     //苏醒状态
     IEnumerator awakenIng()
     {
-        if (!isAiControll)
+        if (!isAiControlled)
         {
             EventDispatcher.Manage.Dispatch(EventKey.UpdateTaskAwakenAmount);
         }
@@ -789,9 +789,9 @@ public class OS_Snake : ObjectManageItem
     }
 
     //巨大化
-    public void energyGiant(bool isTure)
+    public void energyGiant(bool isGiant)
     {
-        if (isTure)
+        if (isGiant)
         {
             magnetBUFF = false;
             StopCoroutine("awakenIng");
@@ -819,7 +819,7 @@ public class OS_Snake : ObjectManageItem
     //造型改变
     IEnumerator deformation(Vector3 targetPos, Vector3 scale, Action callBack = null)
     {
-        liftTexture.gameObject.SetActive(false);
+        lifeText.gameObject.SetActive(false);
         transform.position = targetPos;
         float dur = 0;
         float time = 0.5f;
@@ -832,8 +832,8 @@ public class OS_Snake : ObjectManageItem
         }
         var tVec3 = Vector3.one * 0.1f;
         tVec3 /= transform.localScale.x;
-        liftTexture.transform.localScale = tVec3;
-        liftTexture.gameObject.SetActive(true);
+        lifeText.transform.localScale = tVec3;
+        lifeText.gameObject.SetActive(true);
         if (callBack != null) callBack();
     }
 
@@ -848,7 +848,7 @@ public class OS_Snake : ObjectManageItem
     //掉落自己的叶子
     public override void recycle()
     {
-        if (isAiControll)
+        if (isAiControlled)
         {
             EventDispatcher.Manage.Dispatch<OS_Snake>(EventKey.RobotDie, this);
         }
@@ -863,7 +863,7 @@ public class OS_Snake : ObjectManageItem
         // snake itself goes back to its pool.
         for (int i = nodeList.Count - 1; i >= 0; i--)
         {
-            removeNodeFormTheList(nodeList[i]);
+            removeNodeFromTheList(nodeList[i]);
         }
         nodeList.Clear();
         snakeLife = 0;

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using System;
 
 /// <summary>系统任务控制器UI</summary>
-public class TaskPanl : MonoBehaviour {
+public class TaskPanel : MonoBehaviour {
 
     GameObject content;
     RectTransform challengeRtm;
@@ -63,20 +63,20 @@ public class TaskPanl : MonoBehaviour {
 
 /// <summary>系统任务管理器</summary>
 public class OS_TaskManager : SingleClass<OS_TaskManager> {
-    TaskPanl _taskPanl;
-    TaskPanl taskPanl {
+    TaskPanel _taskPanel;
+    TaskPanel taskPanel {
         get {
-            if (_taskPanl == null)
+            if (_taskPanel == null)
             {
                 // Created on first use and parented under the Battle node without keeping world
                 // position.
                 var taskAsset = ResourcesManage.Manage.loadAsset<GameObject>("Other", "TaskManager");
                 taskAsset = GameObject.Instantiate(taskAsset);
                 taskAsset.transform.SetParent(OS_SceneObject.Manage.GameBattle, false);
-                _taskPanl = taskAsset.AddComponent<TaskPanl>();
-                _taskPanl.init();
+                _taskPanel = taskAsset.AddComponent<TaskPanel>();
+                _taskPanel.init();
             }
-            return _taskPanl;
+            return _taskPanel;
         }
     }
     List<TaskData> taskList;

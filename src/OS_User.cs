@@ -161,9 +161,9 @@ public class OS_User : SingleClass<OS_User>
 		get { if (!userDataDic.ContainsKey(Tag_TopScore)) { userDataDic.Add(Tag_TopScore, "0"); } return int.Parse(userDataDic[Tag_TopScore]); }
 		private set { userDataDic[Tag_TopScore] = value.ToString(); }
 	}
-	public void setTopScore(int maxSore)
+	public void setTopScore(int maxScore)
 	{
-		topScore = maxSore;
+		topScore = maxScore;
 	}
    #endregion
 

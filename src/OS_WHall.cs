@@ -79,11 +79,11 @@ public class OS_WHall : GameWindow {
         }
     }
 
-    private void superPlayCallBack(string resulit) {
+    private void superPlayCallBack(string result) {
 
         // Only the exact, case-sensitive string "True" counts as a finished video. Any other
         // result leaves the hall open and grants nothing.
-        if (resulit.Equals("True"))
+        if (result.Equals("True"))
         {
             GA_Ctrl.Click_VideoSucceed();
             SoundManager.Manage.playEffectById((int)SoundClip.Button);
@@ -156,8 +156,8 @@ public class OS_WHall : GameWindow {
         }
     }
 
-    private void watchVideoCallBack(string resulit) {
-        if (resulit.Equals("True"))
+    private void watchVideoCallBack(string result) {
+        if (result.Equals("True"))
         {
             GA_Ctrl.Click_VideoSucceed();
             // Each finished video grants 50 gold.

@@ -88,7 +88,7 @@ public class OS_WLoginAward : GameWindow {
 
     public override void init() {
         Button confirmBtn = transform.Find("Bg/SignBtn").GetComponent<Button>();
-        confirmBtn.onClick.AddListener(btnCallBacl_Sign);
+        confirmBtn.onClick.AddListener(btnCallBack_Sign);
 
         Transform contentTm = transform.Find("Bg/Content");
         // Content's rows must hold exactly seven items in total; they fill the array row by row.
@@ -114,7 +114,7 @@ public class OS_WLoginAward : GameWindow {
         this.gameObject.SetActive(true);
     }
 
-    private void btnCallBacl_Sign() {
+    private void btnCallBack_Sign() {
         SoundManager.Manage.playEffectById((int)SoundClip.Button);
         // Pays row loginAwardId+1, the row shown on item loginAwardId. An id of 2 pays row 3,
         // shown on the third item.

@@ -82,16 +82,16 @@ public class OS_WRevive : GameWindow {
 		SoundManager.Manage.playEffectById((int)SoundClip.Button);
 		GA_Ctrl.Fuhuo_VideoWatchClick();
 		isCountDown = false;
-		AdMgr.Instance.ShowRewardVideoAd(onResulit_Again);
+		AdMgr.Instance.ShowRewardVideoAd(onResult_Again);
 	}
 	/// <summary>
 	/// Only the exact string "True" counts as a watched video; any other result settles the arena
 	/// instead of reviving.
 	/// </summary>
-	private void onResulit_Again(string resulit)
+	private void onResult_Again(string result)
 	{
 		gameObject.SetActive(false);
-		if (resulit.Equals("True"))
+		if (result.Equals("True"))
 		{
 			SingleClass<EventDispatcher>.Manage.Dispatch(EventKey.PlayerRevive);
 		}
@@ -130,9 +130,9 @@ public class OS_WRevive : GameWindow {
 	/// <summary>
 	/// Gold is added only on "True"; any other result leaves the results view open.
 	/// </summary>
-	private void watchVideoCallBack(string resulit)
+	private void watchVideoCallBack(string result)
 	{
-		if (resulit.Equals("True"))
+		if (result.Equals("True"))
 		{
 			GA_Ctrl.Click_VideoSucceed();
 			BaseManage<OS_GoldManager>.Manage.onGoldChange(gold, Vector2.zero);

@@ -8,7 +8,7 @@ public class OS_WSetting : GameWindow {
 
 	private GameObject offGo;
 	private GameObject onGo;
-	private Text agillityText;
+	private Text agilityText;
 
 	public override void init()
 	{
@@ -22,10 +22,10 @@ public class OS_WSetting : GameWindow {
 		offGo.SetActive(!(SoundManager.Manage.SavePlayState == 1));
 		transform.Find("Bg/CloseBtn").GetComponent<Button>().onClick.AddListener(btnCallBack_Close);
 
-		transform.Find("Bg/Center/Agility/Add").GetComponent<Button>().onClick.AddListener(()=> { btnCallBack_Agillity(1); });
-		transform.Find("Bg/Center/Agility/Subtract").GetComponent<Button>().onClick.AddListener(() => { btnCallBack_Agillity(-1); });
-		agillityText = transform.Find("Bg/Center/Agility/Value").GetComponent<Text>();
-		agillityText.text = "" + SingleClass<OS_User>.Manage.agility;
+		transform.Find("Bg/Center/Agility/Add").GetComponent<Button>().onClick.AddListener(()=> { btnCallBack_Agility(1); });
+		transform.Find("Bg/Center/Agility/Subtract").GetComponent<Button>().onClick.AddListener(() => { btnCallBack_Agility(-1); });
+		agilityText = transform.Find("Bg/Center/Agility/Value").GetComponent<Text>();
+		agilityText.text = "" + SingleClass<OS_User>.Manage.agility;
 	}
 
 	public void showView()
@@ -56,14 +56,14 @@ public class OS_WSetting : GameWindow {
 	/// Agility stays within 1..10; the new value goes out by event, so the stored agility changes
 	/// only if a listener saves it.
 	/// </summary>
-	private void btnCallBack_Agillity(int value)
+	private void btnCallBack_Agility(int value)
 	{
 		SoundManager.Manage.playEffectById((int)SoundClip.Button);
 		int agility = SingleClass<OS_User>.Manage.agility;
 		agility += value;
 		agility = Mathf.Clamp(agility, 1, 10);
-		agillityText.text = agility.ToString();
+		agilityText.text = agility.ToString();
 		SingleClass<EventDispatcher>.Manage.Dispatch(EventKey.ChangeAgility, agility);
-		GA_Ctrl.click_Agillity(agility.ToString());
+		GA_Ctrl.click_Agility(agility.ToString());
 	}
 }

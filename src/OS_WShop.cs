@@ -66,11 +66,11 @@ public class OS_WShop : GameWindow {
 				tr = UnityEngine.Object.Instantiate(itemGo).transform;
 				tr.SetParent(contentTm, false);
 			}
-			SkinData skinDate = DataManage.Manage.getTable<SkinData>().getData(i);
-			ShopItem item = new ShopItem(skinDate, onPitchOn);
+			SkinData skinData = DataManage.Manage.getTable<SkinData>().getData(i);
+			ShopItem item = new ShopItem(skinData, onPitchOn);
 			item.init(tr);
 			itemList.Add(item);
-			if (skinDate.id.Equals(SingleClass<OS_User>.Manage.equipSkin))
+			if (skinData.id.Equals(SingleClass<OS_User>.Manage.equipSkin))
 			{
 				pitchItemTm = item.itemTm;
 			}
@@ -117,7 +117,7 @@ public class OS_WShop : GameWindow {
 			goldText.text = "" + lottery;
 			// The prize is fixed before the animation; the shuffling below is only visual.
 			ShopItem rewardItem = getRewardTheSkin();
-			SingleClass<EventDispatcher>.Manage.Dispatch(EventKey.UnlockTheSkin, rewardItem.skinDate.id);
+			SingleClass<EventDispatcher>.Manage.Dispatch(EventKey.UnlockTheSkin, rewardItem.skinData.id);
 			GA_Ctrl.Click_Lottery();
 			StartCoroutine(doLottery(rewardItem));
 		}
@@ -134,23 +134,23 @@ public class OS_WShop : GameWindow {
 	private ShopItem getRewardTheSkin()
 	{
 		List<ShopItem> skinSortList = itemList.FindAll((item)=> {
-			return !SingleClass<OS_User>.Manage.skins.Contains(item.skinDate.id);
+			return !SingleClass<OS_User>.Manage.skins.Contains(item.skinData.id);
 		});
 		skinSortList.Sort((a,b)=> {
-			return -a.skinDate.weights.CompareTo(b.skinDate.weights);
+			return -a.skinData.weights.CompareTo(b.skinData.weights);
 		});
 		return skinSortList[0];
 	}
 
 	private void onPitchOn(ShopItem item)
 	{
-		if (SingleClass<OS_User>.Manage.skins.Contains(item.skinDate.id))
+		if (SingleClass<OS_User>.Manage.skins.Contains(item.skinData.id))
 		{
 			doSwitchTheSkin(item);
 		}
 		else
 		{
-			if (item.skinDate.video > 0)
+			if (item.skinData.video > 0)
             {
 				doWatchVideo(item);
 			}
@@ -172,7 +172,7 @@ public class OS_WShop : GameWindow {
 					// reaches zero.
 					if (item.updateVideoCount() <= 0)
 					{
-						SingleClass<EventDispatcher>.Manage.Dispatch(EventKey.UnlockTheSkin, item.skinDate.id);
+						SingleClass<EventDispatcher>.Manage.Dispatch(EventKey.UnlockTheSkin, item.skinData.id);
 						getNewSkin(item);
 					}
 				}
@@ -190,10 +190,10 @@ public class OS_WShop : GameWindow {
 
 	private void doSwitchTheSkin(ShopItem item)
 	{
-		if (!SingleClass<OS_User>.Manage.equipSkin.Equals(item.skinDate.id))
+		if (!SingleClass<OS_User>.Manage.equipSkin.Equals(item.skinData.id))
 		{
-			SingleClass<EventDispatcher>.Manage.Dispatch(EventKey.SwitchTheSkin, item.skinDate.id);
-			GA_Ctrl.Click_SkinUse("" + item.skinDate.id);
+			SingleClass<EventDispatcher>.Manage.Dispatch(EventKey.SwitchTheSkin, item.skinData.id);
+			GA_Ctrl.Click_SkinUse("" + item.skinData.id);
 			item.unlock();
 			setPitchParent(item.itemTm);
 		}
@@ -224,7 +224,7 @@ public class OS_WShop : GameWindow {
 	private void getNewSkin(ShopItem rewardItem)
     {
 		doSwitchTheSkin(rewardItem);
-		skinObtain.show(rewardItem.skinDate.id);
+		skinObtain.show(rewardItem.skinData.id);
 	}
 
 	/// <summary>
@@ -245,12 +245,12 @@ public class OS_WShop : GameWindow {
 		private GameObject notUnlock;
 		private Text videoCount;
 		private GameObject newObj;
-		public SkinData skinDate;
+		public SkinData skinData;
 
 		Action<ShopItem> pitchOnAction;
-		public ShopItem(SkinData skinDate, Action<ShopItem> pitchOn)
+		public ShopItem(SkinData skinData, Action<ShopItem> pitchOn)
         {
-			this.skinDate = skinDate;
+			this.skinData = skinData;
 			pitchOnAction = pitchOn;
 		}
 
@@ -258,28 +258,28 @@ public class OS_WShop : GameWindow {
         {
 			this.itemTm = itemTm;
 			notUnlock = itemTm.Find("Lock").gameObject;
-			notUnlock.SetActive(!SingleClass<OS_User>.Manage.skins.Contains(skinDate.id));
+			notUnlock.SetActive(!SingleClass<OS_User>.Manage.skins.Contains(skinData.id));
 			var lockGo = notUnlock.transform.Find("lock").gameObject;
 			var videoGo = notUnlock.transform.Find("video").gameObject;
 			videoCount = notUnlock.transform.Find("video/Num").GetComponent<Text>();
 			// A video value of 0 shows a plain lock; above 0 shows the remaining video count.
-			lockGo.SetActive(skinDate.video == 0);
-			videoGo.SetActive(skinDate.video > 0);
-			if (skinDate.video > 0)
+			lockGo.SetActive(skinData.video == 0);
+			videoGo.SetActive(skinData.video > 0);
+			if (skinData.video > 0)
             {
-				videoCount.text = "" + SingleClass<OS_User>.Manage.getSkinVideoCount(skinDate.id, skinDate.video);
+				videoCount.text = "" + SingleClass<OS_User>.Manage.getSkinVideoCount(skinData.id, skinData.video);
 			}
 
 			newObj = itemTm.Find("New").gameObject;
 
 			Image icon = itemTm.Find("Icon/Image").GetComponent<Image>();
-			icon.sprite = SingleClass<ResourcesManage>.Manage.loadAsset<Sprite>("ItemRes", skinDate.id.ToString());
+			icon.sprite = SingleClass<ResourcesManage>.Manage.loadAsset<Sprite>("ItemRes", skinData.id.ToString());
 			icon.SetNativeSize();
 
 			Image quality = itemTm.Find("Quality").GetComponent<Image>();
-			if (skinDate.quality > 0)
+			if (skinData.quality > 0)
             {
-				quality.sprite = SingleClass<ResourcesManage>.Manage.loadAsset<Sprite>("Windows/Shop", "Quality_" + skinDate.quality);
+				quality.sprite = SingleClass<ResourcesManage>.Manage.loadAsset<Sprite>("Windows/Shop", "Quality_" + skinData.quality);
 				quality.SetNativeSize();
 				quality.gameObject.SetActive(true);
 			}
@@ -289,9 +289,9 @@ public class OS_WShop : GameWindow {
 			}
 
 			Image skill = itemTm.Find("Skill").GetComponent<Image>();
-			if (skinDate.skill > 0)
+			if (skinData.skill > 0)
 			{
-				skill.sprite = SingleClass<ResourcesManage>.Manage.loadAsset<Sprite>("Windows/Shop", "Skill_" + skinDate.skill);
+				skill.sprite = SingleClass<ResourcesManage>.Manage.loadAsset<Sprite>("Windows/Shop", "Skill_" + skinData.skill);
 				skill.SetNativeSize();
 				skill.gameObject.SetActive(true);
 			}
@@ -322,8 +322,8 @@ public class OS_WShop : GameWindow {
 
 		public int updateVideoCount()
         {
-			SingleClass<OS_User>.Manage.updateSkinVideo(skinDate.id);
-			int videoCountNum = SingleClass<OS_User>.Manage.getSkinVideoCount(skinDate.id, skinDate.video);
+			SingleClass<OS_User>.Manage.updateSkinVideo(skinData.id);
+			int videoCountNum = SingleClass<OS_User>.Manage.getSkinVideoCount(skinData.id, skinData.video);
 			videoCount.text = "" + videoCountNum;
 			return videoCountNum;
 		}

@@ -14,10 +14,10 @@ public class PlayerPrefsExtend : BaseManage<PlayerPrefsExtend>
     public void GetValue(Action<Dictionary<string, string>> callBack)
     {
         Dictionary<string, string> playConfigKV = new Dictionary<string, string>();
-        string soured = PlayerPrefs.GetString(PlayerConfig, "");
-        if (!string.IsNullOrEmpty(soured))
+        string savedConfig = PlayerPrefs.GetString(PlayerConfig, "");
+        if (!string.IsNullOrEmpty(savedConfig))
         {
-            string[] allKV = soured.Split(',');
+            string[] allKV = savedConfig.Split(',');
             for (int i = 0; i < allKV.Length; i++)
             {
                 if (!string.IsNullOrEmpty(allKV[i]))

@@ -18,7 +18,7 @@ public class SoundManager : MonoBehaviour
     private static int _effectState = 1;
 
     private List<AudioSource> effectASList;
-    private Dictionary<int, AudioClip> audioClipArray;
+    private Dictionary<int, AudioClip> audioClipDic;
     public readonly System.Object _syncObject = new System.Object();
     private static SoundManager _manage;
     public static SoundManager Manage
@@ -37,7 +37,7 @@ public class SoundManager : MonoBehaviour
     void Awake()
     {
         effectASList = new List<AudioSource>();
-        audioClipArray = new Dictionary<int, AudioClip>();
+        audioClipDic = new Dictionary<int, AudioClip>();
         bgmAS = createAudioSource();
         bgmAS.playOnAwake = false;
         bgmAS.loop = true;
@@ -258,14 +258,14 @@ public class SoundManager : MonoBehaviour
     {
         // Loads SoundClip/clip_{id} once and caches it, including a null result for a missing
         // asset.
-        if (!audioClipArray.ContainsKey(id))
+        if (!audioClipDic.ContainsKey(id))
         {
 
             string path = string.Format("clip_{0:D}", id);
             AudioClip clip = ResourcesManage.Manage.loadAsset<AudioClip>("SoundClip", path);
-            audioClipArray.Add(id, clip);
+            audioClipDic.Add(id, clip);
         }
-        return audioClipArray[id];
+        return audioClipDic[id];
     }
     /// <summary>
     /// AudioClip是否正在播放
@@ -274,11 +274,11 @@ public class SoundManager : MonoBehaviour
     /// <returns></returns>
     public bool clipIsPlayIng(int id)
     {
-        if (audioClipArray.ContainsKey(id))
+        if (audioClipDic.ContainsKey(id))
         {
             for (int i = 0; i < effectASList.Count; i++)
             {
-                if (effectASList[i].clip == audioClipArray[id] && effectASList[i].isPlaying)
+                if (effectASList[i].clip == audioClipDic[id] && effectASList[i].isPlaying)
                 {
                     return true;
                 }
@@ -292,9 +292,9 @@ public class SoundManager : MonoBehaviour
     /// </summary>
     public void loadGameSceneBGM(int clipId, AudioClip clip)
     {
-        if (!audioClipArray.ContainsKey(clipId))
+        if (!audioClipDic.ContainsKey(clipId))
         {
-            audioClipArray.Add(clipId, clip);
+            audioClipDic.Add(clipId, clip);
         }
     }
 }

@@ -89,7 +89,7 @@ public class TimeManager : BaseManage<TimeManager> {
 
     private IEnumerator updateTime () {
         while (true) {
-            checkData();
+            checkDate();
             // Local time is used here, so a change to the device clock shifts every countdown.
             nowTS = new TimeSpan(DateTime.Now.Ticks);
             SingleClass<EventDispatcher>.Manage.Dispatch<TimeSpan>(EventKey.CompareTime, nowTS);
@@ -98,7 +98,7 @@ public class TimeManager : BaseManage<TimeManager> {
 
     }
 
-    private void checkData () {
+    private void checkDate () {
         // Fires every tick while the saved day differs, not just once, until gameDayOfYear is
         // updated.
         if (!DateTime.Now.DayOfYear.Equals(SingleClass<OS_User>.Manage.gameDayOfYear)) {

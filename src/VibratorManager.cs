@@ -2,15 +2,15 @@ using UnityEngine;
 
 public class VibratorManager : SingleClass<VibratorManager> {
 
-    private string PP_VIBRATOR__STATE = "ppVibratorState";
+    private string PP_VIBRATOR_STATE = "ppVibratorState";
     public bool vibratorState {
         get {
             // A missing setting reads as 1, so vibration is on by default.
-            return PlayerPrefs.GetInt(PP_VIBRATOR__STATE, 1).Equals(1);
+            return PlayerPrefs.GetInt(PP_VIBRATOR_STATE, 1).Equals(1);
         }
         set {
             int iVibratorState = value ? 1 : 0;
-            PlayerPrefs.SetInt(PP_VIBRATOR__STATE, iVibratorState);
+            PlayerPrefs.SetInt(PP_VIBRATOR_STATE, iVibratorState);
         }
     }
 

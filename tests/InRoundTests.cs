@@ -218,7 +218,7 @@ public class InRoundTests
                     }
                     if (rival == null)
                     {
-                        rival = GameFixture.under<OS_Snake>("OSGame/GameSnake").FirstOrDefault(snake => snake.isAiControll && snake.snakeLife > 0);
+                        rival = GameFixture.under<OS_Snake>("OSGame/GameSnake").FirstOrDefault(snake => snake.isAiControlled && snake.snakeLife > 0);
                         if (rival == null)
                         {
                             continue;
