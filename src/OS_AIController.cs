@@ -27,8 +27,8 @@ public class OS_AIController
         }
     }
     private List<Vector3> _targetPointList;
-    private float maxSpace = 40;
-    private float minSpace = 20;
+    private float maxAheadSpace = 40;
+    private float maxBehindSpace = 20;
     private bool canRun
     {
         get
@@ -75,8 +75,8 @@ public class OS_AIController
         {
             // The rival is dropped when its tail is more than 40 ahead of the player's head or
             // more than 20 behind the player's tail.
-            return controlledRole.tailPoint.z - BaseManage<OS_MainSnake>.Manage.headPoint.z > maxSpace ||
-                BaseManage<OS_MainSnake>.Manage.tailPoint.z - controlledRole.tailPoint.z > minSpace;
+            return controlledRole.tailPoint.z - BaseManage<OS_MainSnake>.Manage.headPoint.z > maxAheadSpace ||
+                BaseManage<OS_MainSnake>.Manage.tailPoint.z - controlledRole.tailPoint.z > maxBehindSpace;
         }
     }
 
@@ -93,97 +93,96 @@ public class OS_AIController
     {
         if (isGetNewMap)
         {
-            OS_Map tempMap = SingleClass<OS_MapManager>.Manage.getMapByZ((int)controlledRole.headPoint.z);
-            currentMap = tempMap;
+            currentMap = SingleClass<OS_MapManager>.Manage.getMapByZ((int)controlledRole.headPoint.z);
         }
     }
     private List<Vector3> getPathList_Normal()
     {
-        List<Vector3> tempAry = new List<Vector3>();
+        List<Vector3> pathList = new List<Vector3>();
         // Only rows that hold something other than food add a point; for each of the five lanes,
         // -2..2, an empty lane scores 5000 minus its distance from the last point, a filled lane
         // scores its object's score.
         for (int tempZ = mapMinZ; tempZ < mapMaxZ; tempZ++)
         {
-            Vector3 tempV = new Vector3(controlledRole.headPoint.x, 0, 0);
+            Vector3 bestPoint = new Vector3(controlledRole.headPoint.x, 0, 0);
             List<OS_MapObj> mapObjAry = currentMap.mapObjList.FindAll(a => a.transform.position.z.Equals(tempZ) && !a.objType.Equals(MapObjType.Food));
             if (mapObjAry.Count > 0)
             {
-                float temp1 = 0;
+                float bestScore = 0;
                 for (int tempX = -2; tempX < 3; tempX++)
                 {
-                    float temp2 = 0;
+                    float laneScore = 0;
                     Vector3 tempStartPos = new Vector3(tempX, 0, tempZ);
                     OS_MapObj blockObj = mapObjAry.Find(b => b.transform.position.x == tempStartPos.x && b.transform.position.z == tempStartPos.z);
                     if (blockObj == null)
                     {
-                        if (tempAry.Count > 0)
+                        if (pathList.Count > 0)
                         {
-                            temp2 = 5000 - Vector3.Distance(tempAry[tempAry.Count - 1], tempStartPos);
+                            laneScore = 5000 - Vector3.Distance(pathList[pathList.Count - 1], tempStartPos);
                         }
                         else
                         {
-                            temp2 = 5000 - Vector3.Distance(controlledRole.headPoint, tempStartPos);
+                            laneScore = 5000 - Vector3.Distance(controlledRole.headPoint, tempStartPos);
                         }
                     }
                     else
                     {
-                        temp2 = blockObj.score;
+                        laneScore = blockObj.score;
                     }
                     // With <=, ties go to the rightmost lane.
-                    if (temp1 <= temp2)
+                    if (bestScore <= laneScore)
                     {
-                        temp1 = temp2;
-                        tempV = tempStartPos;
+                        bestScore = laneScore;
+                        bestPoint = tempStartPos;
                     }
                 }
-                tempAry.Add(tempV);
+                pathList.Add(bestPoint);
             }
         }
-        return tempAry;
+        return pathList;
     }
 
     private List<Vector3> getPathList_Hard()
     {
-        List<Vector3> tempAry = new List<Vector3>();
+        List<Vector3> pathList = new List<Vector3>();
         // Looks at the next row only; a single block it can beat with its life is taken outright,
         // otherwise empty lanes get random high scores.
         int nextZ = (int)controlledRole.headPoint.z + 1;
-        Vector3 tempV = new Vector3(UnityEngine.Random.Range(-2, 3), 0, nextZ);
+        Vector3 bestPoint = new Vector3(UnityEngine.Random.Range(-2, 3), 0, nextZ);
         List<OS_MapObj> mapObjAry = currentMap.mapObjList.FindAll(a => a.transform.position.z.Equals(nextZ));
         if (mapObjAry.Count > 0)
         {
             OS_MapObj blockObj = mapObjAry.Find(b => b.objType.Equals(MapObjType.Block) && b.itemNumber.Equals(1));
             if (blockObj != null && blockObj.hp < controlledRole.snakeLife)
             {
-                tempV = blockObj.transform.position;
+                bestPoint = blockObj.transform.position;
             }
             else
             {
-                int temp1 = 0;
+                int bestScore = 0;
                 for (int tempX = -2; tempX < 3; tempX++)
                 {
-                    int temp2 = 0;
+                    int laneScore = 0;
                     Vector3 tempStartPos = new Vector3(tempX, 0, nextZ);
                     blockObj = mapObjAry.Find(b => b.transform.position.x == tempStartPos.x && b.transform.position.z == tempStartPos.z);
                     if (blockObj == null)
                     {
-                        temp2 = UnityEngine.Random.Range(10001, 100000);
+                        laneScore = UnityEngine.Random.Range(10001, 100000);
                     }
                     else
                     {
-                        temp2 = blockObj.score;
+                        laneScore = blockObj.score;
                     }
-                    if (temp1 <= temp2)
+                    if (bestScore <= laneScore)
                     {
-                        temp1 = temp2;
-                        tempV = tempStartPos;
+                        bestScore = laneScore;
+                        bestPoint = tempStartPos;
                     }
                 }
             }
         }
-        tempAry.Add(tempV);
-        return tempAry;
+        pathList.Add(bestPoint);
+        return pathList;
     }
 
     private void thinking_Normal()

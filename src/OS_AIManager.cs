@@ -34,8 +34,7 @@ public class OS_AIManager : BaseManage<OS_AIManager>
                 List<SkinData> skinList = DataManage.Manage.getTable<SkinData>().table.Values.ToList();
                 foreach (RobotType aiType in Enum.GetValues(typeof(RobotType)))
                 {
-                    List<SkinData> temp1 = skinList.FindAll(a => a.quality.Equals((int)aiType));
-                    _robotSkinDic.Add(aiType, temp1);
+                    _robotSkinDic.Add(aiType, skinList.FindAll(a => a.quality.Equals((int)aiType)));
                 }
             }
             return _robotSkinDic;
@@ -89,13 +88,13 @@ public class OS_AIManager : BaseManage<OS_AIManager>
     private RobotType getRandomType()
     {
         RobotType type = RobotType.Simple;
-        int temp1 = UnityEngine.Random.Range(0, 100);
+        int roll = UnityEngine.Random.Range(0, 100);
         // 0-49 Simple, 50-79 Normal, 80-99 Hard: 50%, 30%, 20%.
-        if (temp1 >= 50 && temp1 < 80)
+        if (roll >= 50 && roll < 80)
         {
             type = RobotType.Normal;
         }
-        else if (temp1 >= 80)
+        else if (roll >= 80)
         {
             type = RobotType.Hard;
         }
@@ -118,7 +117,7 @@ public class OS_AIManager : BaseManage<OS_AIManager>
         // About 70% of rivals start 20 ahead of the player, the rest 10 behind.
         float distance = isFront ? 20 : -10;
         distance = BaseManage<OS_MainSnake>.Manage.headPoint.z + distance;
-        Vector3 vector = new Vector3(UnityEngine.Random.Range(-2, 3), 0.1f, (int)distance);
+        Vector3 randomLanePoint = new Vector3(UnityEngine.Random.Range(-2, 3), 0.1f, (int)distance);
         if (isFront)
         {
             OS_Map map = SingleClass<OS_MapManager>.Manage.getMapByZ((int)distance);
@@ -142,15 +141,15 @@ public class OS_AIManager : BaseManage<OS_AIManager>
                 }
             }
         }
-        return vector;
+        return randomLanePoint;
     }
 
     private float getRobotFspeed(bool isFront)
     {
         // Front rivals run 2 slower so the player can catch up; rear ones 0.5 faster so they come
         // alongside.
-        float distance = isFront ? -2 : .5f;
-        return BaseManage<OS_MainSnake>.Manage.currentFSpeed + distance;
+        float speedOffset = isFront ? -2 : .5f;
+        return BaseManage<OS_MainSnake>.Manage.currentFSpeed + speedOffset;
     }
 
     private void findTheControllerInList(OS_Snake snake)
@@ -185,8 +184,7 @@ public class OS_AIManager : BaseManage<OS_AIManager>
         // removeTheControllerInList removes the item, so this loop ends when the list is empty.
         while (aiControllerList.Count > 0)
         {
-            OS_AIController target = aiControllerList[0];
-            removeTheControllerInList(target);
+            removeTheControllerInList(aiControllerList[0]);
         }
         aiControllerList.Clear();
     }

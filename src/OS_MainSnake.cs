@@ -278,7 +278,7 @@ public class OS_MainSnake : BaseManage<OS_MainSnake>
             }
             // Sideways speed is the touch delta scaled by agility/10, so agility 5 gives half of
             // direction.x. Lerp clamps its factor to 0..1.
-            Vector3 v3 = new Vector3(Mathf.Lerp(0, direction.x, OS_User.Manage.agility * 0.1f), 0, currentFSpeed);
+            Vector3 velocity = new Vector3(Mathf.Lerp(0, direction.x, OS_User.Manage.agility * 0.1f), 0, currentFSpeed);
             // An upward swipe of more than 50 fires the skill. This repeats on every physics step
             // while the delta stays above 50.
             if (direction.y > 50)
@@ -290,9 +290,9 @@ public class OS_MainSnake : BaseManage<OS_MainSnake>
 
             if (isTheSpurt)
             {
-                v3.x = 0;
+                velocity.x = 0;
             }
-            snake.snakeMovement(v3);
+            snake.snakeMovement(velocity);
         }
     }
 }

@@ -42,9 +42,9 @@ public class OS_Snake : ObjectManageItem
         {
             if (_magnetTm == null)
             {
-                var tempt = ResourcesManage.Manage.loadAsset<GameObject>("Props", "Magnet");
-                tempt = GameObject.Instantiate(tempt);
-                _magnetTm = tempt.transform;
+                var magnetGo = ResourcesManage.Manage.loadAsset<GameObject>("Props", "Magnet");
+                magnetGo = GameObject.Instantiate(magnetGo);
+                _magnetTm = magnetGo.transform;
                 _magnetTm.SetParent(transform);
             }
             return _magnetTm;
@@ -280,13 +280,13 @@ public class OS_Snake : ObjectManageItem
 
     public void loadSkin(int skinId)
     {
-        SkinData tsData = DataManage.Manage.getTable<SkinData>().getData(skinId);
+        SkinData skinData = DataManage.Manage.getTable<SkinData>().getData(skinId);
         // Index 0 is the head sprite, 1 the body and 2 the tail; resetNodeState depends on this
         // order.
         snakeSkin = new Sprite[3];
-        snakeSkin[0] = ResourcesManage.Manage.loadAsset<Sprite>("Skin", tsData.head.ToString());
-        snakeSkin[1] = ResourcesManage.Manage.loadAsset<Sprite>("Skin", tsData.body.ToString());
-        snakeSkin[2] = ResourcesManage.Manage.loadAsset<Sprite>("Skin", tsData.tail.ToString());
+        snakeSkin[0] = ResourcesManage.Manage.loadAsset<Sprite>("Skin", skinData.head.ToString());
+        snakeSkin[1] = ResourcesManage.Manage.loadAsset<Sprite>("Skin", skinData.body.ToString());
+        snakeSkin[2] = ResourcesManage.Manage.loadAsset<Sprite>("Skin", skinData.tail.ToString());
     }
 
     public void snakeMovement(Vector3 direction)
@@ -324,10 +324,10 @@ public class OS_Snake : ObjectManageItem
             }
             else
             {
-                Vector3 pointsOne = points[0] - points[1];
+                Vector3 headStep = points[0] - points[1];
                 // A new path point is recorded only after the head moves at least 0.1 units
                 // (squared distance 0.01), which keeps the list short.
-                if (pointsOne.sqrMagnitude >= trailResolution)
+                if (headStep.sqrMagnitude >= trailResolution)
                 {
                     points.Insert(1, points[0]);
                 }
@@ -347,11 +347,11 @@ public class OS_Snake : ObjectManageItem
                 float distToCover = d.magnitude;
                 if (distToCover > 0)
                 {
-                    Vector3 direction2 = (p1 - p0).normalized;
+                    Vector3 segmentDirection = (p1 - p0).normalized;
                     Vector3 pos = p0;
                     while (spacingToCover <= distToCover && j < nodeList.Count)
                     {
-                        pos += direction2 * spacingToCover;
+                        pos += segmentDirection * spacingToCover;
                         distToCover -= spacingToCover;
                         nodeList[j].transform.position = pos;
                         ++j;
@@ -388,13 +388,13 @@ public class OS_Snake : ObjectManageItem
     //获取节点的间隔
     float getNodeSpacing()
     {
-        float tempt = nodeSpacing;
+        float spacing = nodeSpacing;
         //巨大时的节点间隔
         if (snakeState.Equals(SnakeState.Giant))
         {
-            tempt = 1;
+            spacing = 1;
         }
-        return tempt;
+        return spacing;
     }
 
     //碰撞食物
@@ -417,12 +417,12 @@ public class OS_Snake : ObjectManageItem
         // hit.
         int burnHp = snakeState.Equals(SnakeState.Normal) ? 1 : block.hp;
 
-        var tBool = block.doBurningTheLife(burnHp);
+        var isBroken = block.doBurningTheLife(burnHp);
 
         // Only a block that is destroyed by this hit and has the god buff triggers a spurt.
-        bool bAwaken = tBool && block.godBUFF;
+        bool bAwaken = isBroken && block.godBUFF;
 
-        if (tBool && !isAiControlled)
+        if (isBroken && !isAiControlled)
         {
             SoundManager.Manage.playEffectById((int)SoundClip.Broken);
             SingleClass<VibratorManager>.Manage.playVibrator();
@@ -461,8 +461,8 @@ public class OS_Snake : ObjectManageItem
         if (snakeState.Equals(SnakeState.Normal))
         {
             // Halves the life, rounded up: a life of 7 loses 4 tail nodes.
-            int indexmax = Mathf.CeilToInt(snakeLife * 0.5f);
-            for (int i = 0; i < indexmax; i++)
+            int removeCount = Mathf.CeilToInt(snakeLife * 0.5f);
+            for (int i = 0; i < removeCount; i++)
             {
                 removeNode(nodeList.Count - 1);
             }
@@ -476,8 +476,8 @@ public class OS_Snake : ObjectManageItem
         {
             // Removes the struck node and everything behind it; if node is not in the list,
             // IndexOf returns -1 and the count is one more than the list length.
-            int indexmax = nodeList.Count - nodeList.IndexOf(node);
-            for (int i = 0; i < indexmax; i++)
+            int removeCount = nodeList.Count - nodeList.IndexOf(node);
+            for (int i = 0; i < removeCount; i++)
             {
                 removeNode(nodeList.Count - 1);
             }
@@ -519,18 +519,18 @@ public class OS_Snake : ObjectManageItem
     //碰撞到玩家的蛇（AI）
     public int collisionOfTheSnakeNode(OS_SnakeNode node)
     {
-        int indexmax = 0;
+        int removeCount = 0;
         if (snakeState.Equals(SnakeState.Normal))
         {
             // The return value is the number of removed segments, which the attacking snake's node
             // adds to its own life.
-            indexmax = nodeList.Count - nodeList.IndexOf(node);
-            for (int i = 0; i < indexmax; i++)
+            removeCount = nodeList.Count - nodeList.IndexOf(node);
+            for (int i = 0; i < removeCount; i++)
             {
                 removeNode(nodeList.Count - 1);
             }
         }
-        return indexmax;
+        return removeCount;
     }
 
     //碰撞磁铁
@@ -710,8 +710,8 @@ public class OS_Snake : ObjectManageItem
                     // direction toward the dead head.
                     for (int k = 0; k < points.Count; k++)
                     {
-                        var dot = point - points[k];
-                        if (Vector3.Dot(dot, direction) >= 0)
+                        var offset = point - points[k];
+                        if (Vector3.Dot(offset, direction) >= 0)
                         {
                             break;
                         }
@@ -746,12 +746,12 @@ public class OS_Snake : ObjectManageItem
     {
         if (snakeLife > 0)
         {
-            int jsonSkinIndex = 0;
+            int skinIndex = 0;
             for (int i = 0; i < nodeList.Count; i++)
             {
-                nodeList[i].setState(i.Equals(0) ? SnakeNodeState.Head : SnakeNodeState.Body, snakeSkin[jsonSkinIndex]);
-                jsonSkinIndex += 1;
-                jsonSkinIndex = jsonSkinIndex > 2 ? 1 : jsonSkinIndex;
+                nodeList[i].setState(i.Equals(0) ? SnakeNodeState.Head : SnakeNodeState.Body, snakeSkin[skinIndex]);
+                skinIndex += 1;
+                skinIndex = skinIndex > 2 ? 1 : skinIndex;
             }
         }
         else
@@ -830,9 +830,9 @@ public class OS_Snake : ObjectManageItem
             transform.localScale = Vector3.Lerp(startScale, scale, dur / time);
             yield return new WaitForEndOfFrame();
         }
-        var tVec3 = Vector3.one * 0.1f;
-        tVec3 /= transform.localScale.x;
-        lifeText.transform.localScale = tVec3;
+        var lifeTextScale = Vector3.one * 0.1f;
+        lifeTextScale /= transform.localScale.x;
+        lifeText.transform.localScale = lifeTextScale;
         lifeText.gameObject.SetActive(true);
         if (callBack != null) callBack();
     }

@@ -93,15 +93,15 @@ public class OS_SnakeNode : ObjectManageItem
         rb.velocity = force;
     }
 
-    public void setState(SnakeNodeState state, Sprite sr)
+    public void setState(SnakeNodeState state, Sprite sprite)
     {
         if (!nodeState.Equals(state))
         {
             nodeState = state;
         }
-        if (nodeSr.sprite != sr)
+        if (nodeSr.sprite != sprite)
         {
-            nodeSr.sprite = sr;
+            nodeSr.sprite = sprite;
         }
     }
 
@@ -140,8 +140,8 @@ public class OS_SnakeNode : ObjectManageItem
             // segments and this snake gains them.
             if (snake != snNode.snake)
             {
-                var percent = snNode.snake.collisionOfTheSnakeNode(snNode);
-                snake.addLife(percent);
+                var gainedLife = snNode.snake.collisionOfTheSnakeNode(snNode);
+                snake.addLife(gainedLife);
             }
         }
     }

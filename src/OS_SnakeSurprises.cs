@@ -13,12 +13,12 @@ public class OS_SnakeSurprises : SingleClass<OS_SnakeSurprises>
         {
             if (_surprisesTm == null)
             {
-                var temp = ResourcesManage.Manage.loadAsset<GameObject>("Snake", "SnakeSurprises");
-                temp = GameObject.Instantiate(temp);
-                temp.transform.SetParent(OS_SceneObject.Manage.GameCamera.transform, false);
-                temp.transform.localPosition = new Vector3(0, 6, 20);
-                temp.transform.localEulerAngles = new Vector3(-25, 0, 0);
-                _surprisesTm = temp.transform;
+                var surprisesGo = ResourcesManage.Manage.loadAsset<GameObject>("Snake", "SnakeSurprises");
+                surprisesGo = GameObject.Instantiate(surprisesGo);
+                surprisesGo.transform.SetParent(OS_SceneObject.Manage.GameCamera.transform, false);
+                surprisesGo.transform.localPosition = new Vector3(0, 6, 20);
+                surprisesGo.transform.localEulerAngles = new Vector3(-25, 0, 0);
+                _surprisesTm = surprisesGo.transform;
             }
             return _surprisesTm;
         }

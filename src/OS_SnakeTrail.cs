@@ -12,9 +12,9 @@ public class OS_SnakeTrail
 
     public OS_SnakeTrail(Transform snake)
     {
-        var temp = ResourcesManage.Manage.loadAsset<GameObject>("Snake", "SnakeTrail");
-        temp = GameObject.Instantiate(temp);
-        trailTm = temp.transform;
+        var trailGo = ResourcesManage.Manage.loadAsset<GameObject>("Snake", "SnakeTrail");
+        trailGo = GameObject.Instantiate(trailGo);
+        trailTm = trailGo.transform;
         trailTm.SetParent(snake);
 
         psAry = new ParticleSystem[trailTm.childCount];

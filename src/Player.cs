@@ -20,36 +20,36 @@ public class Player : MonoBehaviour {
     {
         if (collider.CompareTag("Map"))
         {
-            float radians;
+            float degrees;
             switch (collider.transform.name)
             {
                 case "Top":
                     // Mirrors the facing in degrees. A y of 30 becomes 150 at Top or Bottom and
                     // 330 at Left or Right.
-                    radians = 180.0f - transform.localEulerAngles.y;
+                    degrees = 180.0f - transform.localEulerAngles.y;
                     motorDirection.z = -motorDirection.z;
                     break;
                 case "Bottom":
-                    radians = 180.0f - transform.localEulerAngles.y;
+                    degrees = 180.0f - transform.localEulerAngles.y;
                     motorDirection.z = -motorDirection.z;
                     break;
                 case "Left":
-                    radians = 360.0f - transform.localEulerAngles.y;
+                    degrees = 360.0f - transform.localEulerAngles.y;
                     motorDirection.x = -motorDirection.x;
                     break;
                 case "Right":
-                    radians = 360.0f - transform.localEulerAngles.y;
+                    degrees = 360.0f - transform.localEulerAngles.y;
                     motorDirection.x = -motorDirection.x;
                     break;
                 default:
                     // Any other "Map" collider resets the facing to 0 and leaves the direction
                     // unchanged.
-                    radians = 0;
+                    degrees = 0;
                     break;     
             }
 
             motorDirection = motorDirection.normalized;
-            transform.localEulerAngles = new Vector3(0, radians, 0);
+            transform.localEulerAngles = new Vector3(0, degrees, 0);
                 
 
         }
