@@ -22,9 +22,9 @@ public class FlutterBall : MonoBehaviour {
     private void setDirection() {
         // Heads back toward the start, then turns by a random whole angle from -80 to 79 degrees
         // so the path wanders.
-        Vector3 newVector = (initialPoint - rectTm.anchoredPosition).normalized;
+        Vector3 toStart = (initialPoint - rectTm.anchoredPosition).normalized;
         float angle = Random.Range(-80, 80);
-        direction = Quaternion.Euler(0,0,angle) * newVector;
+        direction = Quaternion.Euler(0,0,angle) * toStart;
     }
 
     void Update()

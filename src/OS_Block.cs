@@ -175,12 +175,11 @@ public class OS_Block : OS_MapObj {
 	/// </summary>
 	private IEnumerator doChangeScale()
 	{
-		float bl = 6;
-		Vector3 vec = Vector3.one;
-		while (bl > 5)
+		float scale = 6;
+		while (scale > 5)
 		{
-			bl -= Time.deltaTime * 20;
-			model.localScale = vec * bl;
+			scale -= Time.deltaTime * 20;
+			model.localScale = Vector3.one * scale;
 			yield return new WaitForEndOfFrame();
 		}
 	}

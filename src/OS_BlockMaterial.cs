@@ -28,11 +28,7 @@ public class OS_BlockMaterial : SingleClass<OS_BlockMaterial> {
                     byte r = byte.Parse(s.Substring(0, 2), System.Globalization.NumberStyles.HexNumber);
                     byte g = byte.Parse(s.Substring(2, 2), System.Globalization.NumberStyles.HexNumber);
                     byte b = byte.Parse(s.Substring(4, 2), System.Globalization.NumberStyles.HexNumber);
-                    float rf = r / 255.0f;
-                    float gf = g / 255.0f;
-                    float bf = b / 255.0f;
-                    Color c = new Color(rf, gf, bf);
-                    _colorList.Add(c);
+                    _colorList.Add(new Color(r / 255.0f, g / 255.0f, b / 255.0f));
                 }
             }
             return _colorList;

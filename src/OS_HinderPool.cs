@@ -41,8 +41,8 @@ public class OS_HinderPool : ObjectManage<OS_Hinder>
         {
             // {0:D} writes the index as a plain integer, so type 3 loads "Hinder_3".
             string name = string.Format("Hinder_{0:D}", typeIndex);
-            GameObject tm = ResourcesManage.Manage.loadAsset<GameObject>("Map/Hinder", name);
-            hinderPrefabDic.Add(typeIndex, tm);
+            GameObject hinderAsset = ResourcesManage.Manage.loadAsset<GameObject>("Map/Hinder", name);
+            hinderPrefabDic.Add(typeIndex, hinderAsset);
         }
         // Each new instance gets a fresh OS_Hinder component. Returned ones go to the cemetery for
         // reuse.

@@ -40,8 +40,8 @@ public class OS_HolePool : ObjectManage<OS_Hole>
         {
             // {0:D} writes the index as a plain integer, so type 2 loads "Hole_2".
             string name = string.Format("Hole_{0:D}", typeIndex);
-            GameObject tm = ResourcesManage.Manage.loadAsset<GameObject>("Map/Hole", name);
-            holePrefabDic.Add(typeIndex, tm);
+            GameObject holeAsset = ResourcesManage.Manage.loadAsset<GameObject>("Map/Hole", name);
+            holePrefabDic.Add(typeIndex, holeAsset);
         }
         // Each new instance gets a fresh OS_Hole component. Returned ones go to the cemetery for
         // reuse.

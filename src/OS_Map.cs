@@ -30,36 +30,28 @@ public class OS_Map : ObjectManageItem
 
     void createMapItem(OS_MapItemData parameter, int mirror)
     {
-        MapObjType mapObjType = parameter.itemType;
-        switch (mapObjType)
+        switch (parameter.itemType)
         {
             case MapObjType.Block:
-                OS_Block block = OS_BlockPool.Manager.createObject(parameter.itemNumber);
-                mapObjList.Add(block);
+                mapObjList.Add(OS_BlockPool.Manager.createObject(parameter.itemNumber));
                 break;
             case MapObjType.Hinder:
-                OS_Hinder hinder = OS_HinderPool.Manager.createObject(parameter.itemNumber);
-                mapObjList.Add(hinder);
+                mapObjList.Add(OS_HinderPool.Manager.createObject(parameter.itemNumber));
                 break;
             case MapObjType.Food:
-                OS_Food food = OS_FoodPool.Manager.createObject(parameter.itemNumber);
-                mapObjList.Add(food);
+                mapObjList.Add(OS_FoodPool.Manager.createObject(parameter.itemNumber));
                 break;
             case MapObjType.Spikeweed:
-                OS_SpikeWeed spikeWeed = OS_SpikeWeedPool.Manager.createObject(parameter.itemNumber);
-                mapObjList.Add(spikeWeed);
+                mapObjList.Add(OS_SpikeWeedPool.Manager.createObject(parameter.itemNumber));
                 break;
             case MapObjType.Rockfall:
-                OS_Rockfall rockWall = OS_RockfallPool.Manager.createObject(parameter.itemNumber);
-                mapObjList.Add(rockWall);
+                mapObjList.Add(OS_RockfallPool.Manager.createObject(parameter.itemNumber));
                 break;
             case MapObjType.Hole:
-                OS_Hole hole = OS_HolePool.Manager.createObject(parameter.itemNumber);
-                mapObjList.Add(hole);
+                mapObjList.Add(OS_HolePool.Manager.createObject(parameter.itemNumber));
                 break;
             case MapObjType.Portal:
-                OS_Portal portal = OS_PortalPool.Manager.createObject(parameter.itemNumber);
-                mapObjList.Add(portal);
+                mapObjList.Add(OS_PortalPool.Manager.createObject(parameter.itemNumber));
                 break;
         }
         OS_MapObj mapObj = mapObjList[mapObjList.Count-1];
@@ -131,14 +123,14 @@ public class OS_MapItemData
         }
     }
 
-    int[] hpIntuition;
+    int[] hpRange;
     public int itemHp
     {
         get
         {
             // Random.Range on ints excludes the upper bound, so a row of "3:8" gives 3 to 7, and
             // equal bounds give that single value.
-            return Random.Range(hpIntuition[0], hpIntuition[1]);
+            return Random.Range(hpRange[0], hpRange[1]);
         }
     }
 
@@ -222,7 +214,7 @@ public class OS_MapItemData
         itemType = getType(int.Parse(parameterAry[0]));
         itemNumber = int.Parse(parameterAry[1]);
         string[] hpAry = parameterAry[2].Split(':');
-        hpIntuition = new int[] { int.Parse(hpAry[0]), int.Parse(hpAry[1]) };
+        hpRange = new int[] { int.Parse(hpAry[0]), int.Parse(hpAry[1]) };
         string[] timeAry = parameterAry[3].Split(':');
         departureTime = int.Parse(timeAry[0]);
         fallTime = int.Parse(timeAry[1]);

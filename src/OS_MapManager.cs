@@ -152,11 +152,11 @@ public class OS_MapManager : SingleClass<OS_MapManager>
         // Integer division with a +2 shift, so z from 14 to 29 maps to segment 1. Returns null for
         // segments not loaded.
         int inWhichMap = (posZ + 2) / 16;
-        OS_Map tempNum = null;
+        OS_Map map = null;
         if (mapDic.ContainsKey(inWhichMap))
         {
-            tempNum = mapDic[inWhichMap];
+            map = mapDic[inWhichMap];
         }
-        return tempNum;
+        return map;
     }
 }

@@ -34,10 +34,10 @@ public class OS_MapPool : ObjectManage<OS_Map>
 
     protected override OS_Map onNeedCreateNewObject(int typeIndex)
     {
-        GameObject tm = GameObject.Instantiate<GameObject>(mapPrefab);
+        GameObject mapGo = GameObject.Instantiate<GameObject>(mapPrefab);
         // Parented under GameMap, keeping the world position.
-        tm.transform.SetParent(OS_SceneObject.Manage.GameMap);
-        return tm.AddComponent<OS_Map>();
+        mapGo.transform.SetParent(OS_SceneObject.Manage.GameMap);
+        return mapGo.AddComponent<OS_Map>();
     }
 
     public override void doObjectDie(OS_Map t)

@@ -41,8 +41,8 @@ public class OS_PortalPool : ObjectManage<OS_Portal>
         {
             // {0:D} writes the index as a plain integer, so type 1 loads "Portal_1".
             string name = string.Format("Portal_{0:D}", typeIndex);
-            GameObject tm = ResourcesManage.Manage.loadAsset<GameObject>("Map/Portal", name);
-            portalPrefabDic.Add(typeIndex, tm);
+            GameObject portalAsset = ResourcesManage.Manage.loadAsset<GameObject>("Map/Portal", name);
+            portalPrefabDic.Add(typeIndex, portalAsset);
         }
         // Each new instance gets a fresh OS_Portal component. Returned ones go to the cemetery for
         // reuse.
