@@ -26,18 +26,18 @@ public class OS_GoldManager : BaseManage<OS_GoldManager>
 
     public void init()
     {
-        GameObject tm = ResourcesManage.Manage.loadAsset<GameObject>("Other", "GoldManager");
-        tm = GameObject.Instantiate<GameObject>(tm);
-        tm.transform.SetParent(OS_SceneObject.Manage.GameCanvas, false);
+        GameObject goldManagerGo = ResourcesManage.Manage.loadAsset<GameObject>("Other", "GoldManager");
+        goldManagerGo = GameObject.Instantiate<GameObject>(goldManagerGo);
+        goldManagerGo.transform.SetParent(OS_SceneObject.Manage.GameCanvas, false);
 
-        goldText = tm.transform.Find("GoldNum/Num").GetComponent<Text>();
+        goldText = goldManagerGo.transform.Find("GoldNum/Num").GetComponent<Text>();
         goldText.text = goldNum + "";
 
-        Transform goldEffectTm = tm.transform.Find("Effect");
-        Vector2 targetPos = (tm.transform.Find("GoldNum/Gold") as RectTransform).anchoredPosition;
+        Transform goldEffectTm = goldManagerGo.transform.Find("Effect");
+        Vector2 targetPos = (goldManagerGo.transform.Find("GoldNum/Gold") as RectTransform).anchoredPosition;
         // The target is the icon's position in the root's space: GoldNum's local offset plus the
         // icon's offset inside GoldNum.
-        targetPos = tm.transform.Find("GoldNum").localPosition + tm.transform.Find("GoldNum/Gold").localPosition;
+        targetPos = goldManagerGo.transform.Find("GoldNum").localPosition + goldManagerGo.transform.Find("GoldNum/Gold").localPosition;
         goldEffect = new GoldEffect(goldEffectTm, targetPos, onEffectEnd);
     }
 
@@ -107,23 +107,21 @@ public class OS_GoldManager : BaseManage<OS_GoldManager>
         public GoldEffect(Transform tm, Vector2 targetPos, Action endMoveCallBack)
         {
             goldEffectTm = tm;
-            GameObject goldTm = goldEffectTm.GetChild(0).gameObject;
-            GoldEffectItem goldItem = null;
+            GameObject coinTemplateGo = goldEffectTm.GetChild(0).gameObject;
             goldAry = new GoldEffectItem[6];
             for (int i = 0; i < goldAry.Length; i++)
             {
-                GameObject tmGo = null;
+                GameObject coinGo = null;
                 if (i==0)
                 {
-                    tmGo = goldTm;
+                    coinGo = coinTemplateGo;
                 }
                 else
                 {
-                    tmGo = GameObject.Instantiate<GameObject>(goldTm);
-                    tmGo.transform.SetParent(goldEffectTm, false);
+                    coinGo = GameObject.Instantiate<GameObject>(coinTemplateGo);
+                    coinGo.transform.SetParent(goldEffectTm, false);
                 }
-                goldItem = new GoldEffectItem(tmGo.transform as RectTransform, i, targetPos, onGoldEndMove);
-                goldAry[i] = goldItem;
+                goldAry[i] = new GoldEffectItem(coinGo.transform as RectTransform, i, targetPos, onGoldEndMove);
             }
             this.endMoveCallBack = endMoveCallBack;
         }
@@ -206,13 +204,13 @@ public class OS_GoldManager : BaseManage<OS_GoldManager>
             private Vector2 firstEndPos;
             private Vector2 secondEndPoint;
             private float secondMoveTime;
-            private float moveTime;
+            private float moveSpeed;
 
             private Action onMoveEndCallBack;
 
             private float r = 100;
             private float firstMoveTime = 2;
-            private float totalTime;
+            private float endTime;
 
             private GoldState _goldState;
             /// <summary>
@@ -255,7 +253,7 @@ public class OS_GoldManager : BaseManage<OS_GoldManager>
             public void doMove(Vector2 startPos)
             {
                 // Sets the end time for both legs. realtimeSinceStartup ignores timeScale.
-                totalTime = Time.realtimeSinceStartup + firstMoveTime + secondMoveTime;
+                endTime = Time.realtimeSinceStartup + firstMoveTime + secondMoveTime;
                 goldRTm.anchoredPosition = startPos;
                 goldState = GoldState.FirstMove;
             }
@@ -279,11 +277,11 @@ public class OS_GoldManager : BaseManage<OS_GoldManager>
                     }
                     else
                     {
-                        goldRTm.anchoredPosition = Vector2.MoveTowards(goldRTm.anchoredPosition, targetPos, moveTime * Time.deltaTime);
+                        goldRTm.anchoredPosition = Vector2.MoveTowards(goldRTm.anchoredPosition, targetPos, moveSpeed * Time.deltaTime);
                     }
 
                     // Forces EndMove once the end time passes, even if the coin has not arrived.
-                    if (totalTime < Time.realtimeSinceStartup)
+                    if (endTime < Time.realtimeSinceStartup)
                     {
                         goldState = GoldState.EndMove;
                     }
@@ -298,7 +296,7 @@ public class OS_GoldManager : BaseManage<OS_GoldManager>
                 // Speed is distance times the factor, so a leg lasts about 1/factor seconds
                 // whatever its length. For example, 100 units at factor 2 moves 200 units per
                 // second and takes 0.5 s.
-                moveTime = distance * playSpeed;
+                moveSpeed = distance * playSpeed;
             }
 
         }

@@ -52,10 +52,10 @@ public class OS_SkinLottery : MonoBehaviour {
         itemAry = new LotteryItem[centerTm.childCount];
         var skinList = DataManage.Manage.getTable<SkinData>().table.Values.ToList();
         for (int i = 0; i < centerTm.childCount; i++) {
-            RectTransform icon = centerTm.GetChild(i).GetComponent<RectTransform>();
+            RectTransform columnTm = centerTm.GetChild(i).GetComponent<RectTransform>();
             List<SkinData> slist = skinList.FindAll(a => a.quality.Equals(i));
             itemAry[i] = new LotteryItem();
-            itemAry[i].init(icon, slist);
+            itemAry[i].init(columnTm, slist);
         }
         lotteryText = transform.Find("Center/Bg/LotteryBtn/gold").GetComponent<Text>();
         marquee = transform.Find("Center/Bg/Marquee").gameObject;

@@ -88,8 +88,8 @@ public class OS_TaskManager : SingleClass<OS_TaskManager> {
         for (int i = 1; i <= DataManage.Manage.getTable<TaskData>().table.Count; i++)
         {
             // Tasks the user already finished are skipped and never checked again.
-            var state = SingleClass<OS_User>.Manage.fulfilTaskList.Contains(i);
-            if (!state)//任务没完成
+            var isFulfilled = SingleClass<OS_User>.Manage.fulfilTaskList.Contains(i);
+            if (!isFulfilled)//任务没完成
             {
                 TaskData data = DataManage.Manage.getTable<TaskData>().getData(i);
                 taskList.Add(data);

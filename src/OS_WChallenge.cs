@@ -47,7 +47,7 @@ public class OS_WChallenge : GameWindow {
 
         challengeList.ForEach(item => {
             // Clears claim particles left over from the last visit.
-            item.show();
+            item.hideEffect();
         });
     }
 
@@ -189,7 +189,7 @@ public class OS_WChallenge : GameWindow {
         /// <summary>
         /// 展示是否隐藏粒子效果
         /// </summary>
-        public void show() {
+        public void hideEffect() {
             effectGo.SetActive(false);
         }
 

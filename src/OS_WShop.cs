@@ -21,10 +21,10 @@ public class OS_WShop : GameWindow {
 		get {
 			if (_skinObtain == null)
             {
-				var tr = SingleClass<ResourcesManage>.Manage.loadAsset<GameObject>("Other", "SkinObtain");
-				tr = Instantiate(tr);
-				tr.transform.SetParent(transform, false);
-				_skinObtain = tr.AddComponent<OS_SkinObtain>();
+				var skinObtainGo = SingleClass<ResourcesManage>.Manage.loadAsset<GameObject>("Other", "SkinObtain");
+				skinObtainGo = Instantiate(skinObtainGo);
+				skinObtainGo.transform.SetParent(transform, false);
+				_skinObtain = skinObtainGo.AddComponent<OS_SkinObtain>();
 				_skinObtain.init();
 			}
 			return _skinObtain;

@@ -37,7 +37,7 @@ public class OS_WindowManager : SingleClass<OS_WindowManager> {
             string windowStr = string.Format("OS_W{0:s}", gwid.ToString());
             GameObject root = GameObject.Instantiate(SingleClass<ResourcesManage>.Manage.loadAsset<GameObject>("Windows", windowStr));
             root.SetActive(false);
-            GameWindow gw = (GameWindow)root.AddComponent<T>();
+            GameWindow gw = root.AddComponent<T>();
             gw.init();
             windowDic[gwid] = gw;
             windowDic[gwid].transform.SetParent(SingleClass<OS_SceneObject>.Manage.GameWindow, false);            
