@@ -234,9 +234,9 @@ public class OS_GameManager : SingletonManage<OS_GameManager> {
     /// Unity passes true when the app is paused, so the save happens on the way into the
     /// background.
     /// </summary>
-    private void OnApplicationPause(bool focus)
+    private void OnApplicationPause(bool pauseStatus)
     {
-        if (focus)
+        if (pauseStatus)
         {
 			SingleClass<OS_User>.Manage.SaveGameConfig();
         }

@@ -59,7 +59,7 @@ public class OS_User : SingleClass<OS_User>
         SingleClass<EventDispatcher>.Manage.AddListener<int>(EventKey.SwitchTheSkin, switchTheSkin);
         SingleClass<EventDispatcher>.Manage.AddListener<int>(EventKey.UnlockTheSkin, unlockTheSkin);
         SingleClass<EventDispatcher>.Manage.AddListener<int>(EventKey.UpDateLottery, upDateLottery);
-        SingleClass<EventDispatcher>.Manage.AddListener<int>(EventKey.FulfilTheNewTask, unlockTheNewTask);
+        SingleClass<EventDispatcher>.Manage.AddListener<int>(EventKey.FulfilTheNewTask, fulfilTheNewTask);
         SingleClass<EventDispatcher>.Manage.AddListener<int>(EventKey.ReceiveTaskReward, receiveNewTaskRewards);
         
 		
@@ -324,7 +324,7 @@ public class OS_User : SingleClass<OS_User>
             return _fulfilTaskList;
         }
     }
-    private void unlockTheNewTask(int tempId)
+    private void fulfilTheNewTask(int tempId)
     {
         if (!fulfilTaskList.Contains(tempId))
         {

@@ -11,7 +11,7 @@ public class LoginPackData : Data
             // Zero doubles as "not parsed yet", so a genuine zero id reparses award on every read.
             if (_awardId.Equals(0))
             {
-                jxAward();
+                parseAward();
             }
             return _awardId; }
     }
@@ -20,7 +20,7 @@ public class LoginPackData : Data
         get {
             if (_awardNum.Equals(0))
             {
-                jxAward();
+                parseAward();
             }
             return _awardNum;
         }
@@ -31,11 +31,11 @@ public class LoginPackData : Data
     /// award is "id:count". For example, "5:100" gives id 5 and count 100. A missing ':' or
     /// non-numeric part throws.
     /// </summary>
-    void jxAward()
+    void parseAward()
     {
-        string[] jxStr = award.Split(':');
-        _awardId = int.Parse(jxStr[0]);
-        _awardNum = int.Parse(jxStr[1]);
+        string[] awardParts = award.Split(':');
+        _awardId = int.Parse(awardParts[0]);
+        _awardNum = int.Parse(awardParts[1]);
     }
 }
 
@@ -54,7 +54,7 @@ public class OnlineRewardData : Data
             // Zero means "not parsed yet" here too. The format is "id:count", e.g. "2:50".
             if (_awardId.Equals(0))
             {
-                jxAward();
+                parseAward();
             }
             return _awardId; }
     }
@@ -63,17 +63,17 @@ public class OnlineRewardData : Data
         get {
             if (_awardNum.Equals(0))
             {
-                jxAward();
+                parseAward();
             }
             return _awardNum;
         }
     }
 
 
-    void jxAward()
+    void parseAward()
     {
-        string[] jxStr = award.Split(':');
-        _awardId = int.Parse(jxStr[0]);
-        _awardNum = int.Parse(jxStr[1]);
+        string[] awardParts = award.Split(':');
+        _awardId = int.Parse(awardParts[0]);
+        _awardNum = int.Parse(awardParts[1]);
     }
 }

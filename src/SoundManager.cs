@@ -246,8 +246,7 @@ public class SoundManager : MonoBehaviour
         {
             return;
         }
-        AudioClip audioClip = getAudioClipById(clipId);
-        playEffectByAudioClip(audioClip);
+        playEffectByAudioClip(getAudioClipById(clipId));
     }
 
     private AudioSource createAudioSource()

@@ -27,10 +27,10 @@ public class UnityCallAndroid {
     /// <summary>
     /// 获取静态变量的值
     /// </summary>
-    public static T GetStaticVariable<T>(string javaClassName, string methodName) {
+    public static T GetStaticVariable<T>(string javaClassName, string fieldName) {
         using (AndroidJavaClass javaClass = new AndroidJavaClass(javaClassName))
         {
-            return javaClass.GetStatic<T>(methodName);
+            return javaClass.GetStatic<T>(fieldName);
         }
     }
 

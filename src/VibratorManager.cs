@@ -9,8 +9,7 @@ public class VibratorManager : SingleClass<VibratorManager> {
             return PlayerPrefs.GetInt(PP_VIBRATOR_STATE, 1).Equals(1);
         }
         set {
-            int iVibratorState = value ? 1 : 0;
-            PlayerPrefs.SetInt(PP_VIBRATOR_STATE, iVibratorState);
+            PlayerPrefs.SetInt(PP_VIBRATOR_STATE, value ? 1 : 0);
         }
     }
 

@@ -14,20 +14,16 @@ namespace ZenroRix {
         public T[] EnumToAry<T>() {
             // Enum.GetValues returns an array of the enum type, so the cast yields null when T is
             // not an enum.
-            var enumAry = Enum.GetValues(typeof(T)) as T[];
-
-            return enumAry;
+            return Enum.GetValues(typeof(T)) as T[];
         }
 
         public List<T> EnumToList<T>() {
             // Throws if T is not an enum, because the null array reaches the List constructor.
-            var enumAry = new List<T>(Enum.GetValues(typeof(T)) as T[]);
-
-            return enumAry;
+            return new List<T>(Enum.GetValues(typeof(T)) as T[]);
         }
 
         // One Random for every call, so calls in quick succession do not repeat a clock seed.
-        System.Random rm = new System.Random();
+        System.Random random = new System.Random();
 
         /// <summary>
         /// 获取一个随机的枚举成员
@@ -36,7 +32,7 @@ namespace ZenroRix {
             T[] enumAry = EnumToAry<T>();
 
             // Next's upper bound is exclusive, so every index from 0 to Length-1 can be chosen.
-            return enumAry[rm.Next(0, enumAry.Length)];
+            return enumAry[random.Next(0, enumAry.Length)];
         }
     
 
