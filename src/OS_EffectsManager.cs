@@ -15,14 +15,14 @@ public class OS_EffectsManager : SingleClass<OS_EffectsManager> {
         breakerId = Random.Range(2,4);   //2~3
     }
 
-    public void showSurprises(bool isTrue, Vector3 deltaPosition = default(Vector3)) {
+    public void showSurprises(bool isShow, Vector3 position = default(Vector3)) {
         // The surprise effect is created once and then only shown, hidden and moved, never handed
         // back to the pool.
         if (surprisesEffect == null) {
             surprisesEffect = OS_EffectsPool.Manager.createObject(6);   //  开心
         }
-        surprisesEffect.gameObject.SetActive(isTrue);
-        surprisesEffect.transform.position = deltaPosition;
+        surprisesEffect.gameObject.SetActive(isShow);
+        surprisesEffect.transform.position = position;
     }
 
     public void showBlockCollision(Vector3 pos) {

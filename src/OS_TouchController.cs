@@ -15,8 +15,7 @@ public class OS_TouchController : BaseManage<OS_TouchController> {
     /// Touch input is used only on iPhone and Android players; all other platforms use the mouse.
     /// </summary>
     void checkTouchType() {
-        var platType = Application.platform;
-        switch (platType) {
+        switch (Application.platform) {
             case RuntimePlatform.WindowsEditor:
                 currentTouchType = TOUCHTYPE.MOUSE;
                 break;
